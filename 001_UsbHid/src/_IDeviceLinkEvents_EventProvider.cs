@@ -250,7 +250,7 @@ namespace UsbHid {
         }
         
         public void Dispose() {
-            this.Finalize();
+            this.Release();
             System.GC.SuppressFinalize(this);
         }
     }

@@ -1,0 +1,152 @@
+/*
+ * Stand-in for the CU unit and its USB CDC driver (CUCOMLib.dll / SRCOMLib.dll), built twice
+ * as libCUCOMLib.so and libSRCOMLib.so. A plain replay device: Init reads the scenario file
+ * named by USBCDC_SCENARIO. A line "> HEX" starts a block: when one Write of the host begins
+ * with those bytes, the "< HEX" lines that follow are queued for Read, in order. The first
+ * matching block wins; blocks may match again. Lines starting with '#' are comments.
+ * It knows nothing of the protocol beyond matching those bytes.
+ */
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <ctype.h>
+#include <pthread.h>
+
+typedef struct {
+    unsigned char *bytes;
+    int length;
+} chunk_t;
+
+typedef struct {
+    chunk_t match;
+    chunk_t *replies;
+    int reply_count;
+} block_t;
+
+static block_t *blocks = NULL;
+static int block_count = 0;
+static unsigned char *queue = NULL;
+static int queue_length = 0;
+static int queue_size = 0;
+static int opened = 0;
+static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
+
+static int parse_hex(const char *text, chunk_t *out)
+{
+    int capacity = (int)strlen(text) / 2 + 1, high = -1;
+    out->bytes = malloc(capacity);
+    out->length = 0;
+    for (; *text; text++) {
+        int c = (unsigned char)*text, v;
+        if (isspace(c)) continue;
+        if (c >= '0' && c <= '9') v = c - '0';
+        else if (c >= 'a' && c <= 'f') v = c - 'a' + 10;
+        else if (c >= 'A' && c <= 'F') v = c - 'A' + 10;
+        else return -1;
+        if (high < 0) high = v;
+        else { out->bytes[out->length++] = (unsigned char)(high * 16 + v); high = -1; }
+    }
+    return high < 0 ? 0 : -1;
+}
+
+static void free_blocks(void)
+{
+    for (int i = 0; i < block_count; i++) {
+        free(blocks[i].match.bytes);
+        for (int j = 0; j < blocks[i].reply_count; j++) free(blocks[i].replies[j].bytes);
+        free(blocks[i].replies);
+    }
+    free(blocks);
+    blocks = NULL;
+    block_count = 0;
+}
+
+static int load_scenario(const char *path)
+{
+    char line[8192];
+    FILE *file = fopen(path, "r");
+    if (!file) return -1;
+    while (fgets(line, sizeof(line), file)) {
+        chunk_t chunk;
+        char *text = line;
+        while (isspace((unsigned char)*text)) text++;
+        if (*text != '>' && *text != '<') continue;
+        if (parse_hex(text + 1, &chunk) != 0) { free(chunk.bytes); continue; }
+        if (*text == '>') {
+            blocks = realloc(blocks, sizeof(block_t) * (block_count + 1));
+            blocks[block_count].match = chunk;
+            blocks[block_count].replies = NULL;
+            blocks[block_count].reply_count = 0;
+            block_count++;
+        } else if (block_count > 0) {
+            block_t *b = &blocks[block_count - 1];
+            b->replies = realloc(b->replies, sizeof(chunk_t) * (b->reply_count + 1));
+            b->replies[b->reply_count++] = chunk;
+        } else {
+            free(chunk.bytes);
+        }
+    }
+    fclose(file);
+    return 0;
+}
+
+static void enqueue(const chunk_t *chunk)
+{
+    if (queue_length + chunk->length > queue_size) {
+        queue_size = (queue_length + chunk->length) * 2 + 64;
+        queue = realloc(queue, queue_size);
+    }
+    memcpy(queue + queue_length, chunk->bytes, chunk->length);
+    queue_length += chunk->length;
+}
+
+int Init(void)
+{
+    const char *path = getenv("USBCDC_SCENARIO");
+    int result;
+    pthread_mutex_lock(&lock);
+    free_blocks();
+    queue_length = 0;
+    result = (path && load_scenario(path) == 0) ? 0 : -1;
+    opened = (result == 0);
+    pthread_mutex_unlock(&lock);
+    return result;
+}
+
+int Finish(void)
+{
+    pthread_mutex_lock(&lock);
+    opened = 0;
+    queue_length = 0;
+    free_blocks();
+    pthread_mutex_unlock(&lock);
+    return 0;
+}
+
+int Write(unsigned char *data, int size)
+{
+    pthread_mutex_lock(&lock);
+    if (!opened || size <= 0) { pthread_mutex_unlock(&lock); return -1; }
+    for (int i = 0; i < block_count; i++) {
+        block_t *b = &blocks[i];
+        if (b->match.length <= size && memcmp(b->match.bytes, data, b->match.length) == 0) {
+            for (int j = 0; j < b->reply_count; j++) enqueue(&b->replies[j]);
+            break;
+        }
+    }
+    pthread_mutex_unlock(&lock);
+    return size;
+}
+
+int Read(unsigned char *data, int max)
+{
+    int count;
+    pthread_mutex_lock(&lock);
+    if (!opened) { pthread_mutex_unlock(&lock); return -1; }
+    count = queue_length < max ? queue_length : max;
+    memcpy(data, queue, count);
+    memmove(queue, queue + count, queue_length - count);
+    queue_length -= count;
+    pthread_mutex_unlock(&lock);
+    return count;
+}
