@@ -10,7 +10,6 @@ using System.Windows.Forms.DataVisualization.Charting;
 using System.IO.Ports;
 
 using UsbHidNet;
-using UsbCDC;
 
 using WX_CT200_Console.Properties;
 using ComProtocol;
@@ -66,7 +65,7 @@ namespace WX_CT200_Console
             PS200_DSP
         }
 
-        public static class GLOBAL
+        public static partial class GLOBAL
         {
             public static int i_DllInitCU;
             public static byte b_Vup_Unit;

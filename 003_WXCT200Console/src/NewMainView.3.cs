@@ -70,12 +70,12 @@ namespace WX_CT200_Console
             chartSpeAna.ChartAreas[0].AxisY.Interval = 10;
             // Each label is centred at (from + 0) / 2. For example, (20, 0) puts "10" at Y = 10,
             // and (120, 0) puts "60" at Y = 60, matching the 10..60 range.
-            chartSpeAna.ChartAreas[0].AxisY.CustomLabels.Add(20, 0, "10");
-            chartSpeAna.ChartAreas[0].AxisY.CustomLabels.Add(40, 0, "20");
-            chartSpeAna.ChartAreas[0].AxisY.CustomLabels.Add(60, 0, "30");
-            chartSpeAna.ChartAreas[0].AxisY.CustomLabels.Add(80, 0, "40");
-            chartSpeAna.ChartAreas[0].AxisY.CustomLabels.Add(100, 0, "50");
-            chartSpeAna.ChartAreas[0].AxisY.CustomLabels.Add(120, 0, "60");
+            chartSpeAna.ChartAreas[0].AxisY.CustomLabels.Add(20, 0.0, "10");
+            chartSpeAna.ChartAreas[0].AxisY.CustomLabels.Add(40, 0.0, "20");
+            chartSpeAna.ChartAreas[0].AxisY.CustomLabels.Add(60, 0.0, "30");
+            chartSpeAna.ChartAreas[0].AxisY.CustomLabels.Add(80, 0.0, "40");
+            chartSpeAna.ChartAreas[0].AxisY.CustomLabels.Add(100, 0.0, "50");
+            chartSpeAna.ChartAreas[0].AxisY.CustomLabels.Add(120, 0.0, "60");
 
             // Positions are percentages of the chart control. Turning Auto off keeps the text
             // annotations placed at fixed percentages in line with the plot.

@@ -141,12 +141,12 @@ namespace WX_CT200_Console
             chartWalkTest.ChartAreas[0].AxisY.Maximum = 60;
             chartWalkTest.ChartAreas[0].AxisY.Interval = 10;
 
-            chartWalkTest.ChartAreas[0].AxisY.CustomLabels.Add(20, 0, "10");
-            chartWalkTest.ChartAreas[0].AxisY.CustomLabels.Add(40, 0, "20");
-            chartWalkTest.ChartAreas[0].AxisY.CustomLabels.Add(60, 0, "30");
-            chartWalkTest.ChartAreas[0].AxisY.CustomLabels.Add(80, 0, "40");
-            chartWalkTest.ChartAreas[0].AxisY.CustomLabels.Add(100, 0, "50");
-            chartWalkTest.ChartAreas[0].AxisY.CustomLabels.Add(120, 0, "60");
+            chartWalkTest.ChartAreas[0].AxisY.CustomLabels.Add(20, 0.0, "10");
+            chartWalkTest.ChartAreas[0].AxisY.CustomLabels.Add(40, 0.0, "20");
+            chartWalkTest.ChartAreas[0].AxisY.CustomLabels.Add(60, 0.0, "30");
+            chartWalkTest.ChartAreas[0].AxisY.CustomLabels.Add(80, 0.0, "40");
+            chartWalkTest.ChartAreas[0].AxisY.CustomLabels.Add(100, 0.0, "50");
+            chartWalkTest.ChartAreas[0].AxisY.CustomLabels.Add(120, 0.0, "60");
 
             chartWalkTest.ChartAreas[0].AxisY2.Minimum = -16000;
             chartWalkTest.ChartAreas[0].AxisY2.Maximum = 2000;

@@ -7,13 +7,6 @@ namespace WX_CT200_Console
 {
 	public partial class NewMainView : Form
 	{
-		enum ComProtocolType
-		{
-			PC_MIC	= 0,
-			PC_PS200,
-			PC_CU
-		}
-
 		#region HID受信コールバック
 		private void UsbComm_RxAvailable()
 		{

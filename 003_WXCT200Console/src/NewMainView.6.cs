@@ -7,8 +7,6 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Reflection;
 
-using UsbHidPort;
-using HidLibrary;
 using ComProtocolFunc;
 using System.Windows.Forms.DataVisualization.Charting;
 namespace WX_CT200_Console

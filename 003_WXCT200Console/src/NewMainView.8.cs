@@ -5,7 +5,6 @@ using System.IO.Ports;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using HidLibrary;
 using WX_CT200_Protocol;
 using System.Timers;
 using System.Windows.Forms.DataVisualization.Charting;

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows.Forms;
 using WX_CT200_Console.Properties;
 using WX_CT200_Protocol;
-using UsbDevice_hid;
 
 namespace WX_CT200_Console
 {
@@ -478,10 +477,10 @@ namespace WX_CT200_Console
                 // timeout timer stopped, so a check can't outlive the tab.
                 _isCoaxTranTab = false;
 
-                if (vm.TransQltyStartState)
+                if (viewModel.TransQltyStartState)
                 {
                     proc_buttonTransQltyStop();
-                    vm.CommandTransQltyStop();
+                    viewModel.CommandTransQltyStop();
                 }
 
                 _timerTransQltyChk.Stop();
@@ -575,14 +574,14 @@ namespace WX_CT200_Console
         {
             // An Exec button is enabled only when its antenna status box has text and no quality
             // check is running.
-            buttonTransQltyExec1.Enabled = tbCoaxState1.Text != string.Empty && !vm.TransQltyStartState;
-            buttonTransQltyExec2.Enabled = tbCoaxState2.Text != string.Empty && !vm.TransQltyStartState;
-            buttonTransQltyExec3.Enabled = tbCoaxState3.Text != string.Empty && !vm.TransQltyStartState;
-            buttonTransQltyExec4.Enabled = tbCoaxState4.Text != string.Empty && !vm.TransQltyStartState;
-            buttonTransQltyExec5.Enabled = tbCoaxState5.Text != string.Empty && !vm.TransQltyStartState;
-            buttonTransQltyExec6.Enabled = tbCoaxState6.Text != string.Empty && !vm.TransQltyStartState;
-            buttonTransQltyExec7.Enabled = tbCoaxState7.Text != string.Empty && !vm.TransQltyStartState;
-            buttonTransQltyExec8.Enabled = tbCoaxState8.Text != string.Empty && !vm.TransQltyStartState;
+            buttonTransQltyExec1.Enabled = tbCoaxState1.Text != string.Empty && !viewModel.TransQltyStartState;
+            buttonTransQltyExec2.Enabled = tbCoaxState2.Text != string.Empty && !viewModel.TransQltyStartState;
+            buttonTransQltyExec3.Enabled = tbCoaxState3.Text != string.Empty && !viewModel.TransQltyStartState;
+            buttonTransQltyExec4.Enabled = tbCoaxState4.Text != string.Empty && !viewModel.TransQltyStartState;
+            buttonTransQltyExec5.Enabled = tbCoaxState5.Text != string.Empty && !viewModel.TransQltyStartState;
+            buttonTransQltyExec6.Enabled = tbCoaxState6.Text != string.Empty && !viewModel.TransQltyStartState;
+            buttonTransQltyExec7.Enabled = tbCoaxState7.Text != string.Empty && !viewModel.TransQltyStartState;
+            buttonTransQltyExec8.Enabled = tbCoaxState8.Text != string.Empty && !viewModel.TransQltyStartState;
         }
 
         void proc_coaxAntennaStatus()
@@ -638,7 +637,7 @@ namespace WX_CT200_Console
                 _comProtocolCU.RxAvailable -= UsbComm_RxAvailable;
                 try
                 {
-                    vm.CommandTransQltyStart();
+                    viewModel.CommandTransQltyStart();
                     // The second argument is 1 to start the check and 0 to stop it (see
                     // proc_buttonTransQltyStop). ch and _antennaNo always hold the same value
                     // here, because every Exec button assigns _antennaNo inside the call.

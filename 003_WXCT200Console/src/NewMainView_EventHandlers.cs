@@ -360,7 +360,7 @@ namespace WX_CT200_Console
                 {
                     // Open returns whether the CU port opened. The coax view is refreshed only on
                     // success, and only while the coax tab is active.
-                    _comProtocolCU.SelectDevice(UsbCDC.UsbDevice.CU);
+                    _comProtocolCU.SelectDevice(UsbCDC.UsbDevice.WX_CX200);
                     ret = _comProtocolCU.Open();
 					if (ret && _isCoaxTranTab)
 					{
