@@ -3,7 +3,8 @@
  * as libCUCOMLib.so and libSRCOMLib.so. A plain replay device: Init reads the scenario file
  * named by USBCDC_SCENARIO. A line "> HEX" starts a block: when one Write of the host begins
  * with those bytes, the "< HEX" lines that follow are queued for Read, in order. The first
- * matching block wins; blocks may match again. Lines starting with '#' are comments.
+ * matching block wins; blocks may match again. In a "> " line, "??" matches any byte.
+ * Lines starting with '#' are comments.
  * It knows nothing of the protocol beyond matching those bytes.
  */
 #include <stdio.h>
@@ -14,6 +15,7 @@
 
 typedef struct {
     unsigned char *bytes;
+    unsigned char *any;     /* 1 where the byte is "??" */
     int length;
 } chunk_t;
 
@@ -35,10 +37,17 @@ static int parse_hex(const char *text, chunk_t *out)
 {
     int capacity = (int)strlen(text) / 2 + 1, high = -1;
     out->bytes = malloc(capacity);
+    out->any = calloc(capacity, 1);
     out->length = 0;
     for (; *text; text++) {
         int c = (unsigned char)*text, v;
         if (isspace(c)) continue;
+        if (c == '?' && text[1] == '?' && high < 0) {
+            out->any[out->length] = 1;
+            out->bytes[out->length++] = 0;
+            text++;
+            continue;
+        }
         if (c >= '0' && c <= '9') v = c - '0';
         else if (c >= 'a' && c <= 'f') v = c - 'a' + 10;
         else if (c >= 'A' && c <= 'F') v = c - 'A' + 10;
@@ -53,7 +62,11 @@ static void free_blocks(void)
 {
     for (int i = 0; i < block_count; i++) {
         free(blocks[i].match.bytes);
-        for (int j = 0; j < blocks[i].reply_count; j++) free(blocks[i].replies[j].bytes);
+        free(blocks[i].match.any);
+        for (int j = 0; j < blocks[i].reply_count; j++) {
+            free(blocks[i].replies[j].bytes);
+            free(blocks[i].replies[j].any);
+        }
         free(blocks[i].replies);
     }
     free(blocks);
@@ -71,7 +84,7 @@ static int load_scenario(const char *path)
         char *text = line;
         while (isspace((unsigned char)*text)) text++;
         if (*text != '>' && *text != '<') continue;
-        if (parse_hex(text + 1, &chunk) != 0) { free(chunk.bytes); continue; }
+        if (parse_hex(text + 1, &chunk) != 0) { free(chunk.bytes); free(chunk.any); continue; }
         if (*text == '>') {
             blocks = realloc(blocks, sizeof(block_t) * (block_count + 1));
             blocks[block_count].match = chunk;
@@ -84,10 +97,20 @@ static int load_scenario(const char *path)
             b->replies[b->reply_count++] = chunk;
         } else {
             free(chunk.bytes);
+            free(chunk.any);
         }
     }
     fclose(file);
     return 0;
+}
+
+static int matches(const chunk_t *match, const unsigned char *data, int size)
+{
+    if (match->length > size) return 0;
+    for (int i = 0; i < match->length; i++) {
+        if (!match->any[i] && match->bytes[i] != data[i]) return 0;
+    }
+    return 1;
 }
 
 static void enqueue(const chunk_t *chunk)
@@ -129,7 +152,7 @@ int Write(unsigned char *data, int size)
     if (!opened || size <= 0) { pthread_mutex_unlock(&lock); return -1; }
     for (int i = 0; i < block_count; i++) {
         block_t *b = &blocks[i];
-        if (b->match.length <= size && memcmp(b->match.bytes, data, b->match.length) == 0) {
+        if (matches(&b->match, data, size)) {
             for (int j = 0; j < b->reply_count; j++) enqueue(&b->replies[j]);
             break;
         }
