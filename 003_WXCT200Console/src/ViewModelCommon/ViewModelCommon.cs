@@ -209,12 +209,13 @@ namespace ViewModelCommon
         public void CommandSpeAnaUpdateCu(byte[] frame, int length)
         {
             if (length < 1 + SPE_ANA_NUM) return;
-            for (int i = 0; i < SPE_ANA_NUM; i++) SpeAnaValue[i] = frame[1 + i];
-            Raise("SpeAnaValue");
+            // 基地局の状態を先に通知する（値の通知でグラフが再描画される）
             if (length > 1 + SPE_ANA_NUM)
             {
                 SpeAnaBaseStationState = frame[1 + SPE_ANA_NUM] != 0;
             }
+            for (int i = 0; i < SPE_ANA_NUM; i++) SpeAnaValue[i] = frame[1 + i];
+            Raise("SpeAnaValue");
         }
 
         /// <summary>
@@ -231,16 +232,16 @@ namespace ViewModelCommon
                 if (!int.TryParse(s.Substring(4 + i * 2, 2), System.Globalization.NumberStyles.HexNumber, null, out v)) return;
                 values[i] = v;
             }
+            SpeAnaBaseStationState = s[4 + SPE_ANA_NUM * 2] == '1';
             Array.Copy(values, SpeAnaValue, SPE_ANA_NUM);
             Raise("SpeAnaValue");
-            SpeAnaBaseStationState = s[4 + SPE_ANA_NUM * 2] == '1';
         }
 
         public void CommandSpeAnaUpdateDemo()
         {
+            SpeAnaBaseStationState = _random.Next(2) == 1;
             for (int i = 0; i < SPE_ANA_NUM; i++) SpeAnaValue[i] = _random.Next(10, 60);
             Raise("SpeAnaValue");
-            SpeAnaBaseStationState = _random.Next(2) == 1;
         }
         #endregion
 
