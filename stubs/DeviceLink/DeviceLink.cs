@@ -3,8 +3,9 @@
 // file named by USBHID_SCENARIO. A line "> text" starts a block: when a command text sent in the
 // 0x44 frame (ID, length LE, text) begins with that text, each "< text" line that follows is
 // delivered as one report in the same 3-byte header, firing RxAvailable. "< !reset" drops the
-// link (DeviceDisconnected) and brings it back (DeviceConnected) a moment later. In texts,
-// \r, \n, \\ and \xHH are escapes. Lines starting with '#' are comments.
+// link (DeviceDisconnected) and brings it back (DeviceConnected) a moment later. A line "~ MS"
+// holds back the replies after it by MS milliseconds. In texts, \r, \n, \\ and \xHH are
+// escapes. Lines starting with '#' are comments.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -22,6 +23,7 @@ namespace UsbHidStub
     public class DeviceLink : IDeviceLink, IConnectionPointContainer, IConnectionPoint
     {
         private const int ResetMilliseconds = 300;
+        private const string Pause = "\0pause ";
 
         private sealed class Block
         {
@@ -97,7 +99,8 @@ namespace UsbHidStub
                 foreach (string reply in match.Replies)
                 {
                     string r = reply;
-                    _work.Add(() => Deliver(r));
+                    if (r.StartsWith(Pause, StringComparison.Ordinal)) _work.Add(() => Thread.Sleep(int.Parse(r.Substring(Pause.Length))));
+                    else _work.Add(() => Deliver(r));
                 }
             }
             return length;
@@ -180,6 +183,10 @@ namespace UsbHidStub
                 else if (line.StartsWith("<") && blocks.Count > 0)
                 {
                     blocks[blocks.Count - 1].Replies.Add(line.Substring(1).Trim());
+                }
+                else if (line.StartsWith("~") && blocks.Count > 0)
+                {
+                    blocks[blocks.Count - 1].Replies.Add(Pause + int.Parse(line.Substring(1).Trim()));
                 }
             }
             return blocks;

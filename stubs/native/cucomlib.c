@@ -4,6 +4,7 @@
  * named by USBCDC_SCENARIO. A line "> HEX" starts a block: when one Write of the host begins
  * with those bytes, the "< HEX" lines that follow are queued for Read, in order. The first
  * matching block wins; blocks may match again. In a "> " line, "??" matches any byte.
+ * A line "~ MS" among the replies holds back the replies after it by MS milliseconds.
  * Lines starting with '#' are comments.
  * It knows nothing of the protocol beyond matching those bytes.
  */
@@ -12,12 +13,19 @@
 #include <string.h>
 #include <ctype.h>
 #include <pthread.h>
+#include <time.h>
 
 typedef struct {
     unsigned char *bytes;
     unsigned char *any;     /* 1 where the byte is "??" */
     int length;
+    int pause_ms;           /* a "~ MS" line: no bytes, only the pause */
 } chunk_t;
+
+typedef struct {
+    long long due_ms;
+    chunk_t chunk;
+} pending_t;
 
 typedef struct {
     chunk_t match;
@@ -30,7 +38,16 @@ static int block_count = 0;
 static unsigned char *queue = NULL;
 static int queue_length = 0;
 static int queue_size = 0;
+static pending_t *pending = NULL;
+static int pending_count = 0;
 static int opened = 0;
+
+static long long now_ms(void)
+{
+    struct timespec ts;
+    clock_gettime(CLOCK_MONOTONIC, &ts);
+    return (long long)ts.tv_sec * 1000 + ts.tv_nsec / 1000000;
+}
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 
 static int parse_hex(const char *text, chunk_t *out)
@@ -39,6 +56,7 @@ static int parse_hex(const char *text, chunk_t *out)
     out->bytes = malloc(capacity);
     out->any = calloc(capacity, 1);
     out->length = 0;
+    out->pause_ms = 0;
     for (; *text; text++) {
         int c = (unsigned char)*text, v;
         if (isspace(c)) continue;
@@ -83,6 +101,14 @@ static int load_scenario(const char *path)
         chunk_t chunk;
         char *text = line;
         while (isspace((unsigned char)*text)) text++;
+        if (*text == '~' && block_count > 0) {
+            block_t *b = &blocks[block_count - 1];
+            memset(&chunk, 0, sizeof(chunk));
+            chunk.pause_ms = atoi(text + 1);
+            b->replies = realloc(b->replies, sizeof(chunk_t) * (b->reply_count + 1));
+            b->replies[b->reply_count++] = chunk;
+            continue;
+        }
         if (*text != '>' && *text != '<') continue;
         if (parse_hex(text + 1, &chunk) != 0) { free(chunk.bytes); free(chunk.any); continue; }
         if (*text == '>') {
@@ -115,6 +141,7 @@ static int matches(const chunk_t *match, const unsigned char *data, int size)
 
 static void enqueue(const chunk_t *chunk)
 {
+    if (chunk->length == 0) return;
     if (queue_length + chunk->length > queue_size) {
         queue_size = (queue_length + chunk->length) * 2 + 64;
         queue = realloc(queue, queue_size);
@@ -128,6 +155,7 @@ int Init(void)
     const char *path = getenv("USBCDC_SCENARIO");
     int result;
     pthread_mutex_lock(&lock);
+    pending_count = 0;
     free_blocks();
     queue_length = 0;
     result = (path && load_scenario(path) == 0) ? 0 : -1;
@@ -141,6 +169,7 @@ int Finish(void)
     pthread_mutex_lock(&lock);
     opened = 0;
     queue_length = 0;
+    pending_count = 0;
     free_blocks();
     pthread_mutex_unlock(&lock);
     return 0;
@@ -153,7 +182,15 @@ int Write(unsigned char *data, int size)
     for (int i = 0; i < block_count; i++) {
         block_t *b = &blocks[i];
         if (matches(&b->match, data, size)) {
-            for (int j = 0; j < b->reply_count; j++) enqueue(&b->replies[j]);
+            long long due = now_ms();
+            if (pending_count > 0 && pending[pending_count - 1].due_ms > due) due = pending[pending_count - 1].due_ms;
+            for (int j = 0; j < b->reply_count; j++) {
+                due += b->replies[j].pause_ms;
+                pending = realloc(pending, sizeof(pending_t) * (pending_count + 1));
+                pending[pending_count].due_ms = due;
+                pending[pending_count].chunk = b->replies[j];
+                pending_count++;
+            }
             break;
         }
     }
@@ -166,6 +203,13 @@ int Read(unsigned char *data, int max)
     int count;
     pthread_mutex_lock(&lock);
     if (!opened) { pthread_mutex_unlock(&lock); return -1; }
+    {
+        long long now = now_ms();
+        int released = 0;
+        while (released < pending_count && pending[released].due_ms <= now) enqueue(&pending[released++].chunk);
+        memmove(pending, pending + released, sizeof(pending_t) * (pending_count - released));
+        pending_count -= released;
+    }
     count = queue_length < max ? queue_length : max;
     memcpy(data, queue, count);
     memmove(queue, queue + count, queue_length - count);
