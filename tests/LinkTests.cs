@@ -93,6 +93,18 @@ namespace Tests
             usb.Close();
             Assert.Equal(0, usb.Send(data));
             Assert.Equal(-1, usb.Receive(ref buffer));
+            Release(ref usb);
+        }
+
+        /// <summary>
+        /// The driver handles are static and any instance's finalizer unloads them for every
+        /// instance (see its destructor), at a time the GC picks: this test's instance is not
+        /// finalized, so the window tests' instance keeps its drivers.
+        /// </summary>
+        private static void Release(ref UsbCDC.UsbCommunication usb)
+        {
+            GC.SuppressFinalize(usb);
+            usb = null;
         }
 
         [Fact]
@@ -103,6 +115,7 @@ namespace Tests
             usb.SelectDevice(UsbCDC.UsbDevice.WX_CX200);
             Assert.False(usb.Open());
             Assert.Equal(0, usb.Send(new byte[] { 1 }));
+            Release(ref usb);
         }
     }
 }

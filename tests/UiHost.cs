@@ -16,23 +16,43 @@ namespace Tests
         public NewMainView Form;
         public readonly List<string> Messages = new List<string>();
         public DialogResult Answer = DialogResult.Yes;
-        private readonly Thread _thread;
         private readonly System.Threading.Timer _watcher;
+
+        /// <summary>
+        /// One UI thread with one message loop for every window of the test run (Mono's X11
+        /// driver is not safe with several).
+        /// </summary>
+        private static Form _anchor;
+
+        private static void StartUiThread()
+        {
+            if (_anchor != null) return;
+            var ready = new ManualResetEventSlim();
+            var thread = new Thread(() =>
+            {
+                _anchor = new Form();
+                IntPtr handle = _anchor.Handle;
+                ready.Set();
+                Application.Run();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            ready.Wait();
+        }
 
         public UiHost(int mode, int uiMode, string cuScenario = "cu_default.txt", string hidScenario = "hid_default.txt")
         {
             Environment.SetEnvironmentVariable("USBCDC_SCENARIO", LinkTests.Scenario(cuScenario));
             Environment.SetEnvironmentVariable("USBHID_SCENARIO", LinkTests.Scenario(hidScenario));
+            StartUiThread();
             var ready = new ManualResetEventSlim();
-            _thread = new Thread(() =>
+            _anchor.Invoke(new Action(() =>
             {
                 Form = new NewMainView(mode, uiMode);
                 Form.Shown += (s, e) => ready.Set();
-                Application.Run(Form);
-            });
-            _thread.SetApartmentState(ApartmentState.STA);
-            _thread.IsBackground = true;
-            _thread.Start();
+                Form.Show();
+            }));
             if (!ready.Wait(30000)) throw new TimeoutException("window did not open");
             _watcher = new System.Threading.Timer(_ => AnswerMessageBoxes(), null, 100, 100);
         }
@@ -125,16 +145,18 @@ namespace Tests
             _watcher.Dispose();
             try
             {
+                // as when the window closes: its receive handlers go first, then the links
+                Call("NewMainView_FormClosed", null, null);
                 Ui(() =>
                 {
                     ((ComProtocol.CommunicationProtocolCU)Member(Form, "_comProtocolCU")).Close();
                     ((UsbHidNet.UsbCommunication)Member(Form, "_usbCommHid")).Finish();
                     ((System.Windows.Forms.Timer)Member(Form, "timer_keepaliveCU")).Enabled = false;
-                    Form.Close();
                 });
+                Thread.Sleep(300);
+                Ui(() => Form.Close());
             }
             catch (Exception) { }
-            _thread.Join(10000);
             // the view model is one instance for the process: drop this window's handler
             var vm = ViewModelCommon.StaticViewModelCommon_c.ViewModelCommon;
             typeof(ViewModelCommon.ViewModelCommon_c).GetField("PropertyChanged", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(vm, null);
