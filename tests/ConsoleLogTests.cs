@@ -14,11 +14,7 @@ namespace Tests
     {
         private static UiHost Connect(string device, string cu = "cu_log.txt", string hid = "hid_console.txt")
         {
-            var ui = new UiHost(1, 0, cu, hid);
-            ui.SelectDevice(device);
-            ui.Click("buttonConnect");
-            Assert.True(ui.WaitText("labelConnectState", Resources.WordID_Connected));
-            return ui;
+            return UiHost.Connect(1, 0, device, cu, hid);
         }
 
         private static void Type(UiHost ui, string text)

@@ -18,10 +18,7 @@ namespace Tests
 
         private static UiHost ConnectCu(int uiMode = 0)
         {
-            var ui = new UiHost(0, uiMode, "cu_monitor.txt", "hid_monitor.txt");
-            ui.Click("buttonConnect");
-            Assert.True(ui.WaitText("labelConnectState", Resources.WordID_Connected));
-            return ui;
+            return UiHost.Connect(0, uiMode, Resources.WordID_Device_WX_SR204_SR202, "cu_monitor.txt", "hid_monitor.txt");
         }
 
         private static string Cell(UiHost ui, int slot, int antenna)

@@ -75,6 +75,16 @@ namespace Tests
             catch (Exception) { }
         }
 
+        /// <summary>Opens the window, picks the unit kind and connects, as a user does.</summary>
+        public static UiHost Connect(int mode, int uiMode, string device, string cuScenario, string hidScenario)
+        {
+            var ui = new UiHost(mode, uiMode, cuScenario, hidScenario);
+            ui.SelectDevice(device);
+            ui.Click("buttonConnect");
+            Xunit.Assert.True(ui.WaitText("labelConnectState", WX_CT200_Console.Properties.Resources.WordID_Connected));
+            return ui;
+        }
+
         public T Ui<T>(Func<T> f) { return (T)Form.Invoke(f); }
         public void Ui(Action a) { Form.Invoke(a); }
 

@@ -18,11 +18,7 @@ namespace Tests
 
         private static UiHost Connect(string device, string cu = "cu_version.txt", string hid = "hid_version.txt")
         {
-            var ui = new UiHost(0, 0, cu, hid);
-            ui.SelectDevice(device);
-            ui.Click("buttonConnect");
-            Assert.True(ui.WaitText("labelConnectState", Resources.WordID_Connected));
-            return ui;
+            return UiHost.Connect(0, 0, device, cu, hid);
         }
 
         private static void SelectTarget(UiHost ui, string target)
