@@ -90,9 +90,13 @@ namespace Tests
                 var box = ui.Control<RectangleAnnotation>("rectangleAnnotationBaseStation");
                 Assert.Equal(ColorTranslator.FromHtml("#FFF200"), ui.Ui(() => box.ForeColor));
                 Assert.True(Vm.SpeAnaStartState);
+                ui.Ui(() => { Vm.CommandSlotMonitorStart(); Vm.CommandSlotMonitorStop(); });   // empties the grid
+                Assert.Equal("", Vm.SlotMonitorValue[11, 5]);
                 ui.Click("buttonSpeAnaStop");
                 Assert.False(Vm.SpeAnaStartState);
                 Assert.True(Enabled(ui, "buttonSpeAnaStart"));
+                // stopping on antenna 1 turns its slot monitor on and off: the unit's frame arrives
+                Assert.True(UiHost.WaitFor(() => Vm.SlotMonitorValue[11, 5] == Resources.WordID_Label_Used));
             }
         }
 
@@ -152,6 +156,13 @@ namespace Tests
                 ui.Click("buttonTransQltyExec2");
                 Assert.True(ui.WaitText("tbCoaxQuality2", Resources.WordID_Coax_TransQty_Chking));
                 Assert.True(ui.WaitText("tbCoaxQuality2", Resources.WordID_Coax_TransQty_Chk_Fail, 15000));
+                Assert.False(Vm.TransQltyStartState);
+
+                // leaving the tab stops a running check
+                ui.Click("buttonTransQltyExec8");
+                Assert.True(ui.WaitText("tbCoaxQuality8", Resources.WordID_Coax_TransQty_Chking));
+                Assert.True(Vm.TransQltyStartState);
+                ui.SelectTab("tabFunctionVersionUp");
                 Assert.False(Vm.TransQltyStartState);
             }
         }
