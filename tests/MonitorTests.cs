@@ -43,10 +43,7 @@ namespace Tests
             {
                 ui.Ui(() => ((ComboBox)UiHost.Member(ui.Form, "comboBoxSlotMonitorAntennaNum")).SelectedIndex = 2);
                 ui.Click("buttonSlotMonitorStart");
-                Assert.True(UiHost.WaitFor(() => Cell(ui, 11, 5) == SlotText((5 + 11) % 3)));
-                for (int a = 0; a < 6; a++)
-                    for (int s = 0; s < 12; s++)
-                        Assert.Equal(SlotText((a + s) % 3), Cell(ui, s, a));
+                Assert.True(UiHost.WaitFor(() => Enumerable.Range(0, 72).All(i => Cell(ui, i % 12, i / 12) == SlotText((i / 12 + i % 12) % 3))));
                 Assert.False(Enabled(ui, "buttonSlotMonitorStart"));
                 Assert.True(Enabled(ui, "buttonSlotMonitorStop"));
 

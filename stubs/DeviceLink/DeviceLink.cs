@@ -2,10 +2,10 @@
 // for machines without the driver or the unit. A plain replay device: Open reads the scenario
 // file named by USBHID_SCENARIO. A line "> text" starts a block: when a command text sent in the
 // 0x44 frame (ID, length LE, text) begins with that text, each "< text" line that follows is
-// delivered as one report in the same 3-byte header, firing RxAvailable. "< !reset" drops the
-// link (DeviceDisconnected) and brings it back (DeviceConnected) a moment later. A line "~ MS"
-// holds back the replies after it by MS milliseconds. In texts, \r, \n, \\ and \xHH are
-// escapes. Lines starting with '#' are comments.
+// delivered as one report in the same 3-byte header, firing RxAvailable, after the unit's answer
+// time (20 ms). "< !reset" drops the link (DeviceDisconnected) and brings it back
+// (DeviceConnected) a moment later. A line "~ MS" holds back the replies after it by MS
+// milliseconds. In texts, \r, \n, \\ and \xHH are escapes. Lines starting with '#' are comments.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -23,6 +23,7 @@ namespace UsbHidStub
     public class DeviceLink : IDeviceLink, IConnectionPointContainer, IConnectionPoint
     {
         private const int ResetMilliseconds = 300;
+        private const int AnswerMilliseconds = 20;
         private const string Pause = "\0pause ";
 
         private sealed class Block
@@ -96,6 +97,7 @@ namespace UsbHidStub
             }
             if (match != null)
             {
+                _work.Add(() => Thread.Sleep(AnswerMilliseconds));
                 foreach (string reply in match.Replies)
                 {
                     string r = reply;
