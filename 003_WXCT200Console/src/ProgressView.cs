@@ -29,8 +29,6 @@ namespace WX_CT200_Console
             this.Controls.Add(labelDebug);
         }
 
-        public string Message { get { return labelMessage.Text; } }
-
         public void SetTitle(string title)
         {
             this.Text = title;

@@ -67,11 +67,12 @@ namespace ViewModelCommon
         public string[] CoaxTransItemValue { get; private set; } = new string[COAX_NUM];
         public List<TransQltyItem_c> TransQltyItemValue { get; private set; } = new List<TransQltyItem_c>();
 
+        #endregion
+
         /// <summary>
         /// 選択中の機能（タブ番号）
         /// </summary>
-        public int SelectedFunction { get; private set; }
-        #endregion
+        private int _selectedFunction;
 
         private readonly Random _random = new Random();
 
@@ -103,7 +104,7 @@ namespace ViewModelCommon
 
         public void CommandSelectedFunctionChange(int index)
         {
-            SelectedFunction = index;
+            _selectedFunction = index;
         }
 
         #region スロットモニタ
