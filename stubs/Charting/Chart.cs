@@ -14,13 +14,13 @@ using System.Windows.Forms;
 
 namespace System.Windows.Forms.DataVisualization.Charting
 {
-    public enum SeriesChartType { Point, Line, StepLine, Column }
-    public enum MarkerStyle { None, Square, Circle, Diamond, Triangle, Cross, Star4, Star5, Star6, Star10 }
-    public enum ChartDashStyle { NotSet, Dash, DashDot, DashDotDot, Dot, Solid }
-    public enum DateTimeIntervalType { Auto, Number, Years, Months, Weeks, Days, Hours, Minutes, Seconds, Milliseconds, NotSet }
-    public enum ScrollBarButtonStyles { None = 0, SmallScroll = 1, ResetZoom = 2, All = 3 }
+    public enum SeriesChartType { Point, StepLine, Column }
+    public enum MarkerStyle { None }
+    public enum ChartDashStyle { NotSet, Solid }
+    public enum DateTimeIntervalType { Auto, Seconds }
+    public enum ScrollBarButtonStyles { None = 0, All = 3 }
     public enum AxisType { Primary, Secondary }
-    public enum ChartValueType { Auto, Double, Single, Int32, Int64, UInt32, UInt64, String, DateTime, Date, Time, DateTimeOffset }
+    public enum ChartValueType { Auto, DateTime }
 
     public class ChartNamedElementCollection<T> : Collection<T>
     {
@@ -134,8 +134,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public class ChartArea
     {
-        public ChartArea() { }
-        public ChartArea(string name) { Name = name; }
         public string Name { get; set; }
         public Color BackColor { get; set; } = Color.Empty;
         public Color BorderColor { get; set; } = Color.Black;
@@ -198,8 +196,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
     {
         private readonly Dictionary<string, string> _custom = new Dictionary<string, string>();
 
-        public Series() { }
-        public Series(string name) { Name = name; }
         public string Name { get; set; }
         public string ChartArea { get; set; }
         public string Legend { get; set; }

@@ -113,22 +113,15 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     }
                 }
             }
-            else if (s.ChartType == SeriesChartType.StepLine || s.ChartType == SeriesChartType.Line)
+            else if (s.ChartType == SeriesChartType.StepLine)
             {
                 for (int i = 1; i < s.Points.Count; i++)
                 {
                     DataPoint a = s.Points[i - 1], b = s.Points[i];
                     using (var pen = new Pen(SeriesColor(s, b), 2))
                     {
-                        if (s.ChartType == SeriesChartType.StepLine)
-                        {
-                            g.DrawLine(pen, sc.X(a.XValue), sc.Y(a.YValues[0]), sc.X(b.XValue), sc.Y(a.YValues[0]));
-                            g.DrawLine(pen, sc.X(b.XValue), sc.Y(a.YValues[0]), sc.X(b.XValue), sc.Y(b.YValues[0]));
-                        }
-                        else
-                        {
-                            g.DrawLine(pen, sc.X(a.XValue), sc.Y(a.YValues[0]), sc.X(b.XValue), sc.Y(b.YValues[0]));
-                        }
+                        g.DrawLine(pen, sc.X(a.XValue), sc.Y(a.YValues[0]), sc.X(b.XValue), sc.Y(a.YValues[0]));
+                        g.DrawLine(pen, sc.X(b.XValue), sc.Y(a.YValues[0]), sc.X(b.XValue), sc.Y(b.YValues[0]));
                     }
                 }
             }
