@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -63,7 +64,7 @@ namespace Tests
             {
                 Form.BeginInvoke(new Action(() =>
                 {
-                    foreach (Form f in new List<Form>(Application.OpenForms.Cast()))
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                     {
                         if (f.GetType().Name != "MessageBoxForm" || f.DialogResult != DialogResult.None) continue;
                         lock (Messages) Messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
@@ -170,14 +171,6 @@ namespace Tests
             // the view model is one instance for the process: drop this window's handler
             var vm = ViewModelCommon.StaticViewModelCommon_c.ViewModelCommon;
             typeof(ViewModelCommon.ViewModelCommon_c).GetField("PropertyChanged", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(vm, null);
-        }
-    }
-
-    internal static class FormsExtensions
-    {
-        public static IEnumerable<Form> Cast(this FormCollection forms)
-        {
-            foreach (Form f in forms) yield return f;
         }
     }
 }
