@@ -78,6 +78,11 @@ namespace Tests
             var usb = new UsbCDC.UsbCommunication();
             usb.SelectDevice(device);
             Assert.True(usb.Open());
+            // another instance made and dropped meanwhile leaves this one's drivers loaded
+            NewInstance();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.Contains("libSRCOMLib.so", File.ReadAllText("/proc/self/maps"));
 
             var data = new byte[150];
             for (int i = 0; i < data.Length; i++) data[i] = (byte)i;
@@ -93,18 +98,12 @@ namespace Tests
             usb.Close();
             Assert.Equal(0, usb.Send(data));
             Assert.Equal(-1, usb.Receive(ref buffer));
-            Release(ref usb);
         }
 
-        /// <summary>
-        /// The driver handles are static and any instance's finalizer unloads them for every
-        /// instance (see its destructor), at a time the GC picks: this test's instance is not
-        /// finalized, so the window tests' instance keeps its drivers.
-        /// </summary>
-        private static void Release(ref UsbCDC.UsbCommunication usb)
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void NewInstance()
         {
-            GC.SuppressFinalize(usb);
-            usb = null;
+            new UsbCDC.UsbCommunication();
         }
 
         [Fact]
@@ -115,7 +114,6 @@ namespace Tests
             usb.SelectDevice(UsbCDC.UsbDevice.WX_CX200);
             Assert.False(usb.Open());
             Assert.Equal(0, usb.Send(new byte[] { 1 }));
-            Release(ref usb);
         }
     }
 }

@@ -26,7 +26,11 @@ namespace UsbCDC
         public UsbCommunication()
         {
             //LIBの確保
-            Load();
+            lock (_instanceLock)
+            {
+                _instanceCount++;
+                Load();
+            }
         }
 
         /// <summary>
@@ -34,10 +38,16 @@ namespace UsbCDC
         /// </summary>
         ~UsbCommunication()
         {
-            // Both handles are static and shared by every instance, so finalizing any instance
-            // unloads the drivers for all of them.
-            Free(ref hDll_CUCom);
-            Free(ref hDll_SRCom);
+            // Both handles are static and shared by every instance, so only the last instance
+            // to be finalized unloads the drivers.
+            lock (_instanceLock)
+            {
+                if (--_instanceCount == 0)
+                {
+                    Free(ref hDll_CUCom);
+                    Free(ref hDll_SRCom);
+                }
+            }
         }
         #endregion
 
@@ -55,6 +65,11 @@ namespace UsbCDC
         /// 通信の実行の状態プロパティ
         /// </summary>
         private bool _IsConnected = false;
+        /// <summary>
+        /// 生存しているインスタンス数（DLLを共有している数）
+        /// </summary>
+        static private int _instanceCount = 0;
+        static private readonly object _instanceLock = new object();
 
         // CU用
         static IntPtr hDll_CUCom = IntPtr.Zero;
@@ -115,12 +130,13 @@ namespace UsbCDC
         /// </summary>
         private static bool LoadCU()
         {
-            // The previous handle is freed first, so calling Load again reloads the library
-            // instead of leaking the old one.
-            Free(ref hDll_CUCom);
+            // The previous handle is freed only after the new one is taken, so calling Load
+            // again neither leaks the old handle nor unloads the library under an open session.
+            IntPtr hOld = hDll_CUCom;
 
             //Dllの確保
             hDll_CUCom = LoadLibrary("CUCOMLib.dll");
+            Free(ref hOld);
             if (hDll_CUCom == IntPtr.Zero)
             {
                 //DLLの読み込みに失敗した場合
@@ -182,10 +198,11 @@ namespace UsbCDC
         /// </summary>
         private static bool LoadSR()
         {
-            Free(ref hDll_SRCom);
+            IntPtr hOld = hDll_SRCom;
 
             //Dllの確保
             hDll_SRCom = LoadLibrary("SRCOMLib.dll");
+            Free(ref hOld);
             if (hDll_SRCom == IntPtr.Zero)
             {
                 //DLLの読み込みに失敗した場合
