@@ -30,6 +30,7 @@ namespace Tests
             {
                 ui.SelectTab("tabFunctionLog");
                 NewMainView.GLOBAL.str_Log_FileName = path;
+                NewMainView.GLOBAL.bs_MenteLog = new byte[16 * 40];   // a log longer than the store
                 ui.Post("buttonLogSaveExec_Click", null, EventArgs.Empty);
                 Assert.True(UiHost.WaitFor(() => File.Exists(path)));
                 Assert.True(UiHost.WaitFor(() => ui.Ui(() => !((Form)UiHost.Member(ui.Form, "_progressView")).Visible)));
@@ -137,6 +138,14 @@ namespace Tests
                         onChar.Invoke(box, new object[] { e });
                         Assert.Equal(!"a1 ".Contains(ch), e.Handled);
                     }
+
+                    // a paste into the read-only box changes nothing
+                    box.Text = "abc";
+                    box.ReadOnly = true;
+                    Clipboard.SetText("xyz");
+                    var wndProc = typeof(TextBoxExt).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    wndProc.Invoke(box, new object[] { Message.Create(box.Handle, 0x302, IntPtr.Zero, IntPtr.Zero) });
+                    Assert.Equal("abc", box.Text);
                 });
             }
         }

@@ -124,6 +124,19 @@ namespace Tests
                 System.Threading.Thread.Sleep(500);
                 Assert.Empty(Vm.WalkTestItemValue);
                 Assert.Equal(0xFF, NewMainView.GLOBAL.OldCh_wt);
+
+                // no mic selected: Start sends nothing
+                ui.Click("buttonWalkTestStop");
+                ui.Ui(() => ((ComboBox)UiHost.Member(ui.Form, "comboBoxWalkTestMicNum")).SelectedIndex = -1);
+                ui.Click("buttonWalkTestStart");
+
+                // a first sample without antenna, then more samples than the chart holds: the
+                // antenna series keeps one point a sample
+                ui.Ui(() =>
+                {
+                    for (int i = 0; i <= 36000; i++) Vm.CommandWalkTestUpdateCu(new byte[] { 0xC7, 30, (byte)(i == 0 ? 0 : 1 + i % 2) }, 3);
+                });
+                Assert.Equal(36000, ui.Ui(() => chart.Series[1].Points.Count));
             }
         }
 

@@ -100,7 +100,7 @@ namespace Tests
         {
             using (var ui = Connect(Resources.WordID_Device_WX_ST200_ST400))
             {
-                foreach (string name in new[] { "mic_badsum.hex", "mic_nosig.hex" })
+                foreach (string name in new[] { "mic_badsum.hex", "mic_nosig.hex", "mic_odd.hex" })
                 {
                     lock (ui.Messages) ui.Messages.Clear();
                     NewMainView.GLOBAL.str_VupMic_FileName = File(name);
@@ -117,15 +117,23 @@ namespace Tests
         {
             using (var ui = Connect(Resources.WordID_Device_WX_ST200_ST400, "cu_version.txt", "hid_noreset.txt"))
             {
+                // disconnected and connected again: the timer still has one handler
+                ui.Click("buttonConnect");
+                Assert.True(ui.WaitText("labelConnectState", Resources.WordID_Disconnected));
+                ui.Click("buttonConnect");
+                Assert.True(ui.WaitText("labelConnectState", Resources.WordID_Connected));
                 NewMainView.GLOBAL.str_VupMic_FileName = File("mic_bbic.hex");
                 ui.Post("buttonVersionUpExec_Click", null, EventArgs.Empty);
                 Assert.True(UiHost.WaitFor(() => (bool)ui.Get("_isBBICVersionUpFlashCopyWait")));
-                Assert.True(ui.Ui(() => ((System.Windows.Forms.Timer)UiHost.Member(ui.Form, "_timerBBICVersionup")).Enabled));
+                var timer = ui.Ui(() => (System.Windows.Forms.Timer)UiHost.Member(ui.Form, "_timerBBICVersionup"));
+                Assert.True(ui.Ui(() => timer.Enabled));
                 // the 10-minute wait runs out
-                ui.Post("TimerBBICVersionup_Tick", null, EventArgs.Empty);
+                ui.Form.BeginInvoke(new Action(() => typeof(System.Windows.Forms.Timer).GetMethod("OnTick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(timer, new object[] { EventArgs.Empty })));
                 Assert.True(ui.WaitMessage(Resources.WordID_Msg_VersionUpBBIC_Fail));
                 Assert.True(UiHost.WaitFor(() => ProgressClosed(ui)));
                 Assert.False((bool)ui.Get("_isBBICVersionUpFlashCopyWait"));
+                System.Threading.Thread.Sleep(500);
+                lock (ui.Messages) Assert.Single(ui.Messages, Resources.WordID_Msg_VersionUpBBIC_Fail);
             }
         }
 
@@ -143,6 +151,12 @@ namespace Tests
                 NewMainView.GLOBAL.str_VupPS200_FileName = File("ps_dsp.hex");
                 ui.Post("buttonVersionUpExec_Click", null, EventArgs.Empty);
                 Assert.True(ui.WaitMessage(Resources.WordID_Msg_VersionUpBBIC_Success));
+                Assert.True(UiHost.WaitFor(() => ProgressClosed(ui)));
+
+                // the unit is gone: the write of the last block fails, and so does the update
+                ui.Ui(() => ((UsbHidNet.UsbCommunication)UiHost.Member(ui.Form, "_usbCommHid")).Finish());
+                ui.Post("buttonVersionUpExec_Click", null, EventArgs.Empty);
+                Assert.True(ui.WaitMessage(Resources.WordID_Msg_VersionUpBBIC_Fail));
                 Assert.True(UiHost.WaitFor(() => ProgressClosed(ui)));
             }
         }

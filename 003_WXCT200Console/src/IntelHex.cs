@@ -260,11 +260,12 @@ namespace WX_CT200_Console
                     }
 
                     // This is the number of data characters after removing the 11 framing
-                    // characters, halved to give bytes. It must agree with the declared length
-                    // byte.
+                    // characters, halved to give bytes. It must be even and agree with the
+                    // declared length byte.
                     int dataLen = line.Length - TOPCHAR_LENGTH - DATALENGTH_LENGTH - OFFSET_LENGTH - RECORDTYPE_LENGTH - CHECKSUM_LENGTH;
+                    bool oddLen = (dataLen % 2) != 0;
                     dataLen /= 2;
-                    if (dataLen != length)
+                    if (oddLen || dataLen != length)
                     {
                         throw new IntelHexFormatException("unmatch data length");
                     }
@@ -274,8 +275,7 @@ namespace WX_CT200_Console
                     // 00+00+00+01+FF = 0x100, whose low byte is 0.
                     var checksumCheckTarget = line.Substring(1, line.Length - 1);
                     UInt16 sum = 0;
-                    // An odd number of characters leaves a final 1-character Substring. Convert
-                    // then parses it as a single hex digit.
+                    // The length check above leaves an even number of characters here.
                     for (int i = 0; i < checksumCheckTarget.Length; i += 2)
                     {
                         sum = (ushort)(sum + Convert.ToByte(checksumCheckTarget.Substring(i, 2), 16));

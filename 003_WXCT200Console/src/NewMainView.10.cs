@@ -689,9 +689,9 @@ namespace WX_CT200_Console
                         {
                             MainView._comProtocolPS200.FlushWriteBBIC(tmpOutLength, nowData);
                         }
-                        else
+                        else if (!MainView._comProtocolPS200.FlushWriteDSP(tmpOutLength, nowData))
                         {
-                            MainView._comProtocolPS200.FlushWriteDSP(tmpOutLength, nowData);
+                            throw new NotSupportedException();
                         }
                     }
                     MainView._isSkipDisconnectMessage = true;

@@ -61,13 +61,15 @@ namespace WX_CT200_Console
                     double bottomxv = ((viewModel.WalkTestItemValue[e - 1].datetime + BASEPOINTINTERVAL) + GRAPHINTERVALSUB).ToOADate();
                     double bottomyv = 3000;
                     int ia = (int)basey;
-                    // An antenna value of zero is never plotted; the cast truncates, so anything
-                    // below 1 also counts as zero.
-                    if(ia != 0)
+                    // An antenna value of zero is put at the same unreachable height as a
+                    // repeated antenna, so every sample keeps its point; the cast truncates, so
+                    // anything below 1 also counts as zero.
+                    if(ia == 0)
                     {
-                        chartWalkTest.Series[1].Points.AddXY(basexv, basey);
-                        chartWalkTest.Series[1].Points.AddXY(bottomxv, bottomyv);
+                        basey = 3000;
                     }
+                    chartWalkTest.Series[1].Points.AddXY(basexv, basey);
+                    chartWalkTest.Series[1].Points.AddXY(bottomxv, bottomyv);
                 }
             }
             else if( e == 2 )
@@ -104,10 +106,11 @@ namespace WX_CT200_Console
                 }
 
                 int ia = (int)basey;
-                if (ia != 0)
+                if (ia == 0)
                 {
-                    chartWalkTest.Series[1].Points.AddXY(basex, basey);
+                    basey = 3000;
                 }
+                chartWalkTest.Series[1].Points.AddXY(basex, basey);
             }
             else if (e <= NELEMENTS)
             {
@@ -131,10 +134,11 @@ namespace WX_CT200_Console
                     basey = 3000;
                 }
                 int ia = (int)basey;
-                if (ia != 0)
+                if (ia == 0)
                 {
-                    chartWalkTest.Series[1].Points.AddXY(basex, basey);
+                    basey = 3000;
                 }
+                chartWalkTest.Series[1].Points.AddXY(basex, basey);
             }
             else
             {
@@ -174,14 +178,12 @@ namespace WX_CT200_Console
                 }
 
                 int ia = (int)ebaseyv;
-                if (ia != 0)
+                if (ia == 0)
                 {
-                    // The remove and add happen only when the antenna value is nonzero; a zero
-                    // value leaves the shifted duplicate in the last slot and the count stays at
-                    // NELEMENTS.
-                    chartWalkTest.Series[1].Points.RemoveAt(NELEMENTS - 1);
-                    chartWalkTest.Series[1].Points.AddXY(ebasexv, ebaseyv);
+                    ebaseyv = 3000;
                 }
+                chartWalkTest.Series[1].Points.RemoveAt(NELEMENTS - 1);
+                chartWalkTest.Series[1].Points.AddXY(ebasexv, ebaseyv);
             }
             chartWalkTest.Invalidate();
 

@@ -569,18 +569,20 @@ namespace WX_CT200_Console
                             GLOBAL.bs_MenteLog[i] = 0x55;
                         }
                         GLOBAL.i_MenteLogLen = 0;
-                        // The whole buffer array is copied, not Length, so any bytes past the
-                        // received length are gathered too. There is no bounds check, so BlockCopy
-                        // throws once the chunks exceed bs_MenteLog.
-                        Buffer.BlockCopy(buffer, 1, GLOBAL.bs_MenteLog, GLOBAL.i_MenteLogLen, buffer.Length - 1);
-                        GLOBAL.i_MenteLogLen += buffer.Length - 1;
+                        // Only the received Length is gathered, not the whole buffer array.
+                        Buffer.BlockCopy(buffer, 1, GLOBAL.bs_MenteLog, GLOBAL.i_MenteLogLen, Length - 1);
+                        GLOBAL.i_MenteLogLen += Length - 1;
                     }
                     else
                     {
                         // Later chunks are appended at the current length. Order depends entirely
-                        // on the order the frames arrive in.
-                        Buffer.BlockCopy(buffer, 1, GLOBAL.bs_MenteLog, GLOBAL.i_MenteLogLen, buffer.Length - 1);
-                        GLOBAL.i_MenteLogLen += buffer.Length - 1;
+                        // on the order the frames arrive in. The store grows when a log is longer.
+                        if (GLOBAL.i_MenteLogLen + Length - 1 > GLOBAL.bs_MenteLog.Length)
+                        {
+                            Array.Resize(ref GLOBAL.bs_MenteLog, (GLOBAL.i_MenteLogLen + Length - 1) * 2);
+                        }
+                        Buffer.BlockCopy(buffer, 1, GLOBAL.bs_MenteLog, GLOBAL.i_MenteLogLen, Length - 1);
+                        GLOBAL.i_MenteLogLen += Length - 1;
                     }
                 }
             }

@@ -175,7 +175,8 @@ namespace WX_CT200_Console
             }
         }
         /// <summary>
-        /// The connected check here is a separate if, not an else-if of the demo check.
+        /// The connected check here is an else-if of the demo check, so demo mode keeps its
+        /// settings.
         /// </summary>
         private void decideEnable_buttonVersionUpExec()
         {
@@ -187,7 +188,7 @@ namespace WX_CT200_Console
             }
 
             // 実機接続の場合
-            if(labelConnectState.BackColor == Color.DeepSkyBlue)
+            else if(labelConnectState.BackColor == Color.DeepSkyBlue)
             {
                 // textBoxVersionUpFileに文字列が入っている時、ボタン有効
                 if (textBoxVersionUpFile.Text != null && textBoxVersionUpFile.Text != "")
@@ -222,7 +223,7 @@ namespace WX_CT200_Console
             }
 
             // 実機接続の場合
-            if (labelConnectState.BackColor == Color.DeepSkyBlue)
+            else if (labelConnectState.BackColor == Color.DeepSkyBlue)
             {
                 if(((string)comboBoxConnectDeviceKind.SelectedItem == Resources.WordID_Device_WX_SR204_SR202) &&
                     (textBoxLogFile.Text != null && textBoxLogFile.Text != ""))
@@ -258,7 +259,7 @@ namespace WX_CT200_Console
                 buttonConnect.Text = Resources.WordID_Disconnect;
             }
             // 実機接続の場合
-            if (labelConnectState.BackColor == Color.DeepSkyBlue)
+            else if (labelConnectState.BackColor == Color.DeepSkyBlue)
             {
                 btn_LogSave.Enabled = true;
                 btn_Clear.Enabled = true;
@@ -554,6 +555,11 @@ namespace WX_CT200_Console
                 //  KeepaliveタイマON
                 timer_keepaliveCU.Enabled = true;
                 Byte ch;
+                // With no mic selected nothing is started, as in the stop path.
+                if (comboBoxWalkTestMicNum.Text == "")
+                {
+                    return;
+                }
                 // The mic combo text is one-based and the array is zero-based, so mic "1" reads
                 // element 0. A value of 0xFF means that mic has no channel.
                 if (GLOBAL.bs_MenteMwtMicCh[int.Parse(comboBoxWalkTestMicNum.Text) - 1] != 0xFF)

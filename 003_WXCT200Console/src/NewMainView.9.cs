@@ -592,7 +592,6 @@ namespace WX_CT200_Console
                 // 受信時にイベント発生
                 _comProtocolCU.RxAvailable += UsbComm_RxAvailable;
                 bool bFlag = _comProtocolCU.GetCoaxTransformStatus(ref bs);
-                _comProtocolCU.RxAvailable -= UsbComm_RxAvailable;
 
                 if (!bFlag)
                 {
@@ -604,6 +603,10 @@ namespace WX_CT200_Console
             catch
             {
                 showMessageBoxCommonError();
+            }
+            finally
+            {
+                _comProtocolCU.RxAvailable -= UsbComm_RxAvailable;
             }
         }
 
@@ -646,9 +649,10 @@ namespace WX_CT200_Console
                         // タイマ起動（10秒）
                         _timerTransQltyChk.Interval = 10000;
                         _timerTransQltyChk.Start();
-                        // The handler is attached each time a check starts. On timeout it stops
-                        // the timer and marks the current antenna with 255, the same value shown
-                        // when the start request fails.
+                        // The handler is attached once, however often a check starts. On timeout
+                        // it stops the timer and marks the current antenna with 255, the same
+                        // value shown when the start request fails.
+                        _timerTransQltyChk.Tick -= TimerTransQltyChk_TimeOut;
                         _timerTransQltyChk.Tick += TimerTransQltyChk_TimeOut;
                     }
                     else

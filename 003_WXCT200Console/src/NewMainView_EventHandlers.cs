@@ -350,12 +350,14 @@ namespace WX_CT200_Console
             else
             {
                 bool ret = false;
-                // The handlers of both HID unit types are detached first, so a repeated connect or
-                // a change of unit type never leaves the handlers stacked or mixed.
+                // The handlers of both HID unit types and the flash-copy timeout are detached
+                // first, so a repeated connect or a change of unit type never leaves the handlers
+                // stacked or mixed.
                 _usbCommHid.DeviceConnected -= UsbComm_DeviceConnectedMic;
                 _usbCommHid.DeviceDisconnected -= UsbComm_DeviceDisconnectedMic;
                 _usbCommHid.DeviceConnected -= UsbComm_DeviceConnectedPS200;
                 _usbCommHid.DeviceDisconnected -= UsbComm_DeviceDisconnectedPS200;
+                _timerBBICVersionup.Tick -= this.TimerBBICVersionup_Tick;
                 if ((string)comboBoxConnectDeviceKind.SelectedItem == Properties.Resources.WordID_Device_WX_SR204_SR202)
                 {
                     // Open returns whether the CU port opened. The coax view is refreshed only on

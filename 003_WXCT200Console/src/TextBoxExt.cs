@@ -58,8 +58,11 @@ namespace WX_CT200_Console
                 //ペースト
                 case 0x302:
                     // 0x302 is the paste message. It never reaches the base control, so OnPaste
-                    // alone decides what gets inserted.
-                    this.OnPaste(new System.EventArgs());
+                    // alone decides what gets inserted; a read-only box takes nothing.
+                    if (!this.ReadOnly)
+                    {
+                        this.OnPaste(new System.EventArgs());
+                    }
                     return;
             }
 
