@@ -115,14 +115,14 @@ namespace UsbCDC
         /// </summary>
         public static bool Load()
         {
-            bool resulut = false;
+            bool result = false;
 
             // CU is loaded first, and SR is loaded only if CU succeeded. A failure can leave some
             // static delegates set and others null.
-            resulut = LoadCU();
-            if (resulut == false) return resulut;
-            resulut = LoadSR();
-            return resulut;
+            result = LoadCU();
+            if (result == false) return result;
+            result = LoadSR();
+            return result;
         }
 
         /// <summary>

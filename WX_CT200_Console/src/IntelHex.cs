@@ -225,7 +225,7 @@ namespace WX_CT200_Console
             try
             {
                 // This counts the lines checked so far, including the end record.
-                int curruntLine = 0;
+                int currentLine = 0;
                 bool existEndDataRecord = false;
 
                 foreach (var line in hexData)
@@ -286,14 +286,14 @@ namespace WX_CT200_Console
                         throw new IntelHexFormatException("checksum error");
                     }
 
-                    curruntLine++;
+                    currentLine++;
                     if (record == 1)
                     {
                         existEndDataRecord = true;
                         // This returns at the first end record (type 01), so any lines after it
                         // are never checked. The return value is that record's 1-based line
                         // number.
-                        return curruntLine;
+                        return currentLine;
                     }
                 }
 

@@ -735,7 +735,7 @@ namespace WX_CT200_Console
             timer_keepaliveCU.Enabled = false;
 
             // Versions are queried only while the version update tab is selected.
-            if (GLOBAL.str_SelectedIndex == Resources.WordID_Tab_VersionUp)
+            if (GLOBAL.str_SelectedTabText == Resources.WordID_Tab_VersionUp)
             {
                 if ((string)comboBoxConnectDeviceKind.SelectedItem == Resources.WordID_Device_WX_ST200_ST400)        // ST200
                 {

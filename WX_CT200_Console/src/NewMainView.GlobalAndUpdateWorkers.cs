@@ -43,9 +43,9 @@ namespace WX_CT200_Console
         private static readonly string str_Firmware5 = "APP3";
         private static readonly string str_Firmware6 = "APP4";
 
-        private static readonly string str_Mente1 = "msm";
-        private static readonly string str_Mente2 = "msa";
-        private static readonly string str_Mente3 = "mwt";
+        private static readonly string str_MenteMsm = "msm";
+        private static readonly string str_MenteMsa = "msa";
+        private static readonly string str_MenteMwt = "mwt";
 
 
         private static readonly int CommandHistoryMax = 50;
@@ -102,7 +102,7 @@ namespace WX_CT200_Console
             public static int i_LogTime;
             public static byte[,] bs_LogData;
             public static int i_SelectedIndex;
-            public static string str_SelectedIndex;
+            public static string str_SelectedTabText;
 
             public static string str_VerInfo;
             public static readonly HashSet<string> set_VerInfo = new HashSet<string>();
@@ -129,7 +129,7 @@ namespace WX_CT200_Console
             {
                 // Text is dropped, not buffered, while any tab other than the console tab is
                 // selected.
-                if (GLOBAL.str_SelectedIndex == WX_CT200_Console.Properties.Resources.WordID_Tab_Console)
+                if (GLOBAL.str_SelectedTabText == WX_CT200_Console.Properties.Resources.WordID_Tab_Console)
                 {
                     MainView.txt_LogMessageC.AppendText(str);
                 }
@@ -156,7 +156,7 @@ namespace WX_CT200_Console
                 double per = 100.0 / maxSize;
                 double ui_per = 0.0;
                 bool isSuccess = false;
-                string excute_cmd = "";
+                string execute_cmd = "";
 
                 ushort wVersionSum = 0;
                 int fileLength = 0;
@@ -271,26 +271,26 @@ namespace WX_CT200_Console
                 try
                 {
                     action(WX_CT200_Console.Properties.Resources.WordID_Msg_UpdateProgressBBIC, ProgressBarStyle.Continuous, 0);
-                    excute_cmd = "pcs";
-                    actionDebug("command:" + excute_cmd);
+                    execute_cmd = "pcs";
+                    actionDebug("command:" + execute_cmd);
                     // The connection notice, then the announcement of size and sum, must precede
                     // the first data block.
                     MainView._comProtocolMic.NotifyConnection();
 
 
-                    excute_cmd = "bvs";
-                    actionDebug("command:" + excute_cmd);
+                    execute_cmd = "bvs";
+                    actionDebug("command:" + execute_cmd);
                     MainView._comProtocolMic.MigrationVersionUpBBIC(fileLength, (ushort)wVersionSum);
 
-                    excute_cmd = "bfd";
-                    actionDebug("command:" + excute_cmd);
+                    execute_cmd = "bfd";
+                    actionDebug("command:" + execute_cmd);
                     int wcnt = 0;
                     int nowOutLength = 0;
                     string nowData = string.Empty;
                     int cnt = 0;
                     foreach (string data in hexData)
                     {
-                        actionDebug("command:" + excute_cmd + "[" + (++wcnt) + "]");
+                        actionDebug("command:" + execute_cmd + "[" + (++wcnt) + "]");
 
                         // Cancellation is polled once per line; the flag is cleared before
                         // throwing so the next update does not stop at once.
@@ -342,8 +342,8 @@ namespace WX_CT200_Console
                     // Set before the reset because the unit drops off USB when it restarts, and
                     // that drop is expected here.
                     MainView._isSkipDisconnectMessage = true;
-                    excute_cmd = "rst";
-                    actionDebug("command:" + excute_cmd);
+                    execute_cmd = "rst";
+                    actionDebug("command:" + execute_cmd);
                     MainView._comProtocolMic.SoftReset();
 
                     actionDebug("update success.");
@@ -363,7 +363,7 @@ namespace WX_CT200_Console
                     // On failure the disconnect notice is shown again, since a drop is no longer
                     // expected.
                     MainView._isSkipDisconnectMessage = false;
-                    actionDebug("command error:" + excute_cmd + " message:[" + ex.Message + "]");
+                    actionDebug("command error:" + execute_cmd + " message:[" + ex.Message + "]");
                     // The bar is left at the last reached percentage so the operator sees where it
                     // stopped.
                     action(WX_CT200_Console.Properties.Resources.WordID_Msg_VersionUpBBIC_Fail, ProgressBarStyle.Continuous, (int)ui_per);
@@ -407,28 +407,28 @@ namespace WX_CT200_Console
                 double per = 100.0 / maxSize;
                 double ui_per = 0.0;
                 bool isSuccess = false;
-                string excute_cmd = string.Empty;
+                string execute_cmd = string.Empty;
 
                 ushort wVersionSum = 0;
                 int fileLength = 0;
 
                 bool bFind = false;
-                bool bLitmit = false;
+                bool bOverlap = false;
                 int start_count = 0;
                 string tmpMatchAddress = string.Empty;
-                string tmpRegion = string.Empty;
+                string tmpSignature = string.Empty;
                 string NowAddress = string.Empty;
 
                 // Each CPU has its own start address and signature.
                 if (this.iTarget == (int)PS200_CPUType.PS200_BBIC)
                 {
                     tmpMatchAddress = "000F1000";
-                    tmpRegion = "57582D505332303041504C";
+                    tmpSignature = "57582D505332303041504C";
                 }
                 else
                 {
                     tmpMatchAddress = "00100000";
-                    tmpRegion = "57582D5053323030445350";
+                    tmpSignature = "57582D5053323030445350";
                 }
 
                 foreach (string data in hexData)
@@ -446,7 +446,7 @@ namespace WX_CT200_Console
 
                         // The search stops after a hit, and also once overlapping records have
                         // been seen.
-                        if (bFind == false && bLitmit == false)
+                        if (bFind == false && bOverlap == false)
                         {
                             if (this.iTarget == (int)PS200_CPUType.PS200_BBIC)
                             {
@@ -454,7 +454,7 @@ namespace WX_CT200_Console
                                // the start address.
                                if (matchAddress == tmpMatchAddress)
                                 {
-                                    if (hexdata.ToUpper().StartsWith(tmpRegion) != true)
+                                    if (hexdata.ToUpper().StartsWith(tmpSignature) != true)
                                     {
                                         break;
                                     }
@@ -478,7 +478,7 @@ namespace WX_CT200_Console
 
                                 // Collects until the joined text reaches at least the signature's
                                 // length beyond the current record's data.
-                                while (tmpData.Length - hexdata.Length < tmpRegion.Length)
+                                while (tmpData.Length - hexdata.Length < tmpSignature.Length)
                                 {
                                     tmpData += MainView._intelHex.GetData(hexData[nextIndex]);
                                     nextAddress += long.Parse(
@@ -522,13 +522,13 @@ namespace WX_CT200_Console
                                         {
                                             break;
                                         }
-                                        bLitmit = true;
+                                        bOverlap = true;
                                         break;
                                     }
                                 }
                                 // Compared upper-case, so lower-case hex digits in the file still
                                 // match.
-                                if (tmpData.ToUpper().IndexOf(tmpRegion) != -1)
+                                if (tmpData.ToUpper().IndexOf(tmpSignature) != -1)
                                 {
                                     bFind = true;
                                 }
@@ -558,7 +558,7 @@ namespace WX_CT200_Console
 
                 // Rejects a file with no signature or with overlapping records before anything is
                 // sent.
-                if (!bFind || bLitmit)
+                if (!bFind || bOverlap)
                 {
                     MainView._isSkipDisconnectMessage = false;
                     MainView.Invoke(new MethodInvoker(() =>
@@ -600,8 +600,8 @@ namespace WX_CT200_Console
                 try
                 {
                     action(WX_CT200_Console.Properties.Resources.WordID_Msg_UpdateProgressBBIC, ProgressBarStyle.Continuous, 0);
-                    excute_cmd = "pcs";
-                    actionDebug("command:" + excute_cmd);
+                    execute_cmd = "pcs";
+                    actionDebug("command:" + execute_cmd);
                     MainView._comProtocolPS200.NotifyConnection();
 
                     // BBIC and DSP use different announce and write commands; the names are only
@@ -609,21 +609,21 @@ namespace WX_CT200_Console
                     if (this.iTarget == (int)PS200_CPUType.PS200_BBIC)
                     {
 
-                        excute_cmd = "bvs";
-                        actionDebug("command:" + excute_cmd);
+                        execute_cmd = "bvs";
+                        actionDebug("command:" + execute_cmd);
                         MainView._comProtocolPS200.MigrationVersionUpBBIC(fileLength, (ushort)wVersionSum);
 
-                        excute_cmd = "bfd";
-                        actionDebug("command:" + excute_cmd);
+                        execute_cmd = "bfd";
+                        actionDebug("command:" + execute_cmd);
                     }
                     else
                     {
-                        excute_cmd = "dvs";
-                        actionDebug("command:" + excute_cmd);
+                        execute_cmd = "dvs";
+                        actionDebug("command:" + execute_cmd);
                         MainView._comProtocolPS200.MigrationVersionUpDSP(fileLength, (ushort)wVersionSum);
 
-                        excute_cmd = "dfd";
-                        actionDebug("command:" + excute_cmd);
+                        execute_cmd = "dfd";
+                        actionDebug("command:" + execute_cmd);
                     }
                     int wcnt = 0;
                     int nowOutLength = 0;
@@ -631,7 +631,7 @@ namespace WX_CT200_Console
                     int cnt = 0;
                     foreach (string data in hexData)
                     {
-                        actionDebug("command:" + excute_cmd + "[" + (++wcnt) + "]");
+                        actionDebug("command:" + execute_cmd + "[" + (++wcnt) + "]");
 
                         if (MainView._isThreadStop == true)
                         {
@@ -695,8 +695,8 @@ namespace WX_CT200_Console
                         }
                     }
                     MainView._isSkipDisconnectMessage = true;
-                    excute_cmd = "rst";
-                    actionDebug("command:" + excute_cmd);
+                    execute_cmd = "rst";
+                    actionDebug("command:" + execute_cmd);
                     MainView._comProtocolPS200.SoftReset();
 
                     actionDebug("update success.");
@@ -721,7 +721,7 @@ namespace WX_CT200_Console
                 catch (Exception ex)
                 {
                     MainView._isSkipDisconnectMessage = false;
-                    actionDebug("command error:" + excute_cmd + " message:[" + ex.Message + "]");
+                    actionDebug("command error:" + execute_cmd + " message:[" + ex.Message + "]");
                     action(WX_CT200_Console.Properties.Resources.WordID_Msg_VersionUpBBIC_Fail, ProgressBarStyle.Continuous, (int)ui_per);
 
                     MainView.Invoke(new MethodInvoker(() =>

@@ -17,9 +17,9 @@ namespace WX_CT200_Console
             TimeSpan GRAPHINTERVALSUB = new TimeSpan(0, 0, 1);       // chartWalkTestでの、X, Y軸目盛り補佐用
             TimeSpan BASEPOINTINTERVAL = new TimeSpan(0, 0, 0, 0, 100);
 
-            int e = viewModel.WalkTestItemValue.Count;
+            int count = viewModel.WalkTestItemValue.Count;
 
-            if( e == 0 )
+            if( count == 0 )
             {
                 // →リストクリア
                 // chartWalkTestにポイントを1つ追加する。アンテナ
@@ -39,12 +39,12 @@ namespace WX_CT200_Console
                 chartWalkTest.ChartAreas[0].AxisX.ScrollBar.Enabled = false;
                 chartWalkTest.Series[1].Points.Clear();
             }
-            else if( e == 1 )
+            else if( count == 1 )
             {
                 chartWalkTest.Series[0].Points.Clear();
 
-                double t = viewModel.WalkTestItemValue[e - 1].datetime.ToOADate();
-                double x = viewModel.WalkTestItemValue[e - 1].rssi;
+                double t = viewModel.WalkTestItemValue[count - 1].datetime.ToOADate();
+                double x = viewModel.WalkTestItemValue[count - 1].rssi;
                 //RSSI
                 chartWalkTest.Series[0].Points.AddXY(t, x);
 
@@ -54,11 +54,11 @@ namespace WX_CT200_Console
 
                 // Base points sit 100 ms after the RSSI sample, so an antenna point never shares
                 // an X value with its RSSI point.
-                double basexv = (viewModel.WalkTestItemValue[e - 1].datetime + BASEPOINTINTERVAL).ToOADate();
-                double basey = viewModel.WalkTestItemValue[e - 1].antenna;
+                double basexv = (viewModel.WalkTestItemValue[count - 1].datetime + BASEPOINTINTERVAL).ToOADate();
+                double basey = viewModel.WalkTestItemValue[count - 1].antenna;
                 {
                     // ベースグラフ2ポイント目
-                    double bottomxv = ((viewModel.WalkTestItemValue[e - 1].datetime + BASEPOINTINTERVAL) + GRAPHINTERVALSUB).ToOADate();
+                    double bottomxv = ((viewModel.WalkTestItemValue[count - 1].datetime + BASEPOINTINTERVAL) + GRAPHINTERVALSUB).ToOADate();
                     double bottomyv = 3000;
                     int ia = (int)basey;
                     // An antenna value of zero is put at the same unreachable height as a
@@ -72,35 +72,35 @@ namespace WX_CT200_Console
                     chartWalkTest.Series[1].Points.AddXY(bottomxv, bottomyv);
                 }
             }
-            else if( e == 2 )
+            else if( count == 2 )
             {
-                double t = viewModel.WalkTestItemValue[e - 1].datetime.ToOADate();
-                double x = viewModel.WalkTestItemValue[e - 1].rssi;
+                double t = viewModel.WalkTestItemValue[count - 1].datetime.ToOADate();
+                double x = viewModel.WalkTestItemValue[count - 1].rssi;
                 //RSSI
                 chartWalkTest.Series[0].Points.AddXY(t, x);
 
-                double basexv = (viewModel.WalkTestItemValue[e - 1].datetime + BASEPOINTINTERVAL).ToOADate();
-                double basey = viewModel.WalkTestItemValue[e - 1].antenna;
+                double basexv = (viewModel.WalkTestItemValue[count - 1].datetime + BASEPOINTINTERVAL).ToOADate();
+                double basey = viewModel.WalkTestItemValue[count - 1].antenna;
                 // Compared with the previous sample's antenna; if it is unchanged, the base point
                 // is pushed to 3000.
-                if (basey == viewModel.WalkTestItemValue[e - 1 - 1].antenna)
+                if (basey == viewModel.WalkTestItemValue[count - 1 - 1].antenna)
                 {
                     basey = 3000;
                 }
                 //ベースグラフ2ポイント目の、ポイントindexをあわせる
-                chartWalkTest.Series[1].Points[e - 1].XValue = basexv;
-                chartWalkTest.Series[1].Points[e - 1].YValues[0] = basey;
+                chartWalkTest.Series[1].Points[count - 1].XValue = basexv;
+                chartWalkTest.Series[1].Points[count - 1].YValues[0] = basey;
             }
-            else if (e <= 66)
+            else if (count <= 66)
             {
-                double t = viewModel.WalkTestItemValue[e - 1].datetime.ToOADate();
-                double x = viewModel.WalkTestItemValue[e - 1].rssi;
+                double t = viewModel.WalkTestItemValue[count - 1].datetime.ToOADate();
+                double x = viewModel.WalkTestItemValue[count - 1].rssi;
                 //RSSI
                 chartWalkTest.Series[0].Points.AddXY(t, x);
                 
-                double basex = (viewModel.WalkTestItemValue[e - 1].datetime + BASEPOINTINTERVAL).ToOADate();
-                double basey = viewModel.WalkTestItemValue[e - 1].antenna;
-                if (basey == viewModel.WalkTestItemValue[e - 1 - 1].antenna)
+                double basex = (viewModel.WalkTestItemValue[count - 1].datetime + BASEPOINTINTERVAL).ToOADate();
+                double basey = viewModel.WalkTestItemValue[count - 1].antenna;
+                if (basey == viewModel.WalkTestItemValue[count - 1 - 1].antenna)
                 {
                     basey = 3000;
                 }
@@ -112,10 +112,10 @@ namespace WX_CT200_Console
                 }
                 chartWalkTest.Series[1].Points.AddXY(basex, basey);
             }
-            else if (e <= NELEMENTS)
+            else if (count <= NELEMENTS)
             {
-                double t = viewModel.WalkTestItemValue[e - 1].datetime.ToOADate();
-                double x = viewModel.WalkTestItemValue[e - 1].rssi;
+                double t = viewModel.WalkTestItemValue[count - 1].datetime.ToOADate();
+                double x = viewModel.WalkTestItemValue[count - 1].rssi;
                 //RSSI
                 chartWalkTest.Series[0].Points.AddXY(t, x);
 
@@ -127,9 +127,9 @@ namespace WX_CT200_Console
 
                 chartWalkTest.ChartAreas[0].AxisX.ScrollBar.Enabled = true;
                 
-                double basex = (viewModel.WalkTestItemValue[e - 1].datetime + BASEPOINTINTERVAL).ToOADate();
-                double basey = viewModel.WalkTestItemValue[e - 1].antenna;
-                if (basey == viewModel.WalkTestItemValue[e - 1 - 1].antenna)
+                double basex = (viewModel.WalkTestItemValue[count - 1].datetime + BASEPOINTINTERVAL).ToOADate();
+                double basey = viewModel.WalkTestItemValue[count - 1].antenna;
+                if (basey == viewModel.WalkTestItemValue[count - 1 - 1].antenna)
                 {
                     basey = 3000;
                 }
@@ -143,8 +143,8 @@ namespace WX_CT200_Console
             else
             {
                 // グラフの横軸は1個進める
-                double t = viewModel.WalkTestItemValue[e - 1].datetime.ToOADate();
-                double x = viewModel.WalkTestItemValue[e - 1].rssi;
+                double t = viewModel.WalkTestItemValue[count - 1].datetime.ToOADate();
+                double x = viewModel.WalkTestItemValue[count - 1].rssi;
                 // Once more than NELEMENTS samples exist, both series are held at NELEMENTS points
                 // by copying each point's X and Y one slot down, dropping the oldest, and then
                 // appending the newest; the point count never grows past this bound.
@@ -162,11 +162,11 @@ namespace WX_CT200_Console
                 chartWalkTest.ChartAreas[0].AxisX.Maximum = (DateTime.FromOADate(chartWalkTest.ChartAreas[0].AxisX.Maximum) + GRAPHINTERVALSUB).ToOADate();
                 chartWalkTest.ChartAreas[0].AxisX.ScaleView.Position = (DateTime.FromOADate(chartWalkTest.ChartAreas[0].AxisX.ScaleView.Position) + GRAPHINTERVALSUB).ToOADate();
 
-                double ebasexv = (viewModel.WalkTestItemValue[e - 1].datetime + BASEPOINTINTERVAL).ToOADate();
-                double ebaseyv = viewModel.WalkTestItemValue[e - 1].antenna;
+                double ebasexv = (viewModel.WalkTestItemValue[count - 1].datetime + BASEPOINTINTERVAL).ToOADate();
+                double ebaseyv = viewModel.WalkTestItemValue[count - 1].antenna;
                 // A repeated antenna is plotted at 3000 rather than its real value, so a change of
                 // antenna is the only thing that shows at the real height.
-                if (ebaseyv == viewModel.WalkTestItemValue[e - 1 - 1].antenna)
+                if (ebaseyv == viewModel.WalkTestItemValue[count - 1 - 1].antenna)
                 {
                     // 同じアンテナのばあいは、ありえない高さにポイント作る
                     ebaseyv = 3000;
@@ -188,7 +188,7 @@ namespace WX_CT200_Console
             chartWalkTest.Invalidate();
 
             // Saving needs at least two samples.
-            if (e >= 2)
+            if (count >= 2)
             {
                 buttonWalkTestDataSave.Enabled = true;
             }

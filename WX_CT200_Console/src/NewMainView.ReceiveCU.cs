@@ -39,7 +39,7 @@ namespace WX_CT200_Console
                     // selected and the payload starts with "CPU" or "V". The && binds tighter than
                     // ||, so this reads as (C and P and U) or V. Other text frames still set the
                     // out text but leave the stored version alone.
-                    if ((GLOBAL.str_SelectedIndex == Properties.Resources.WordID_Tab_VersionUp) && ((buffer[1] == 'C') && (buffer[2] == 'P') && (buffer[3] == 'U')||(buffer[1]=='V')))
+                    if ((GLOBAL.str_SelectedTabText == Properties.Resources.WordID_Tab_VersionUp) && ((buffer[1] == 'C') && (buffer[2] == 'P') && (buffer[3] == 'U')||(buffer[1]=='V')))
                     {
                         GLOBAL.str_VerInfo = text;
                         MethodInvoker method = delegate ()
@@ -101,7 +101,7 @@ namespace WX_CT200_Console
                             // The first pass only locates two marker records, so the second pass
                             // can tell which time base applies to each record. -1 means the marker
                             // was not found.
-                            int i_EplashDtIdx = -1;
+                            int i_PowerOnDtIdx = -1;
                             int i_GPSDtIdx = -1;
                             for (int i = 0; i < i_MaxCnt; ++i)
                             {
@@ -122,7 +122,7 @@ namespace WX_CT200_Console
                                 // match is kept, because later records overwrite the index.
                                 if ((_log[i * 16 + 4] == 0) && (_log[i * 16 + 5] == 0))
                                 {
-                                    i_EplashDtIdx = i;
+                                    i_PowerOnDtIdx = i;
                                 }
                                 // Event 68 with device 0 is the record whose seconds count is
                                 // paired with GLOBAL.dtMenteLog. Again only the last match is
@@ -168,7 +168,7 @@ namespace WX_CT200_Console
                                 // Records before the time-base marker always use the fixed base.
                                 // If no marker was found, the index -1 sends every record to the
                                 // else branch.
-                                if (i < i_EplashDtIdx)
+                                if (i < i_PowerOnDtIdx)
                                 {/*GPS補正前*/
                                     dt = dt1.AddSeconds(et);
                                 }
@@ -178,7 +178,7 @@ namespace WX_CT200_Console
                                     // the time is shifted onto the paired date. A record 30 s
                                     // after the reference gets dtMenteLog + 30 s, and earlier
                                     // records get negative offsets.
-                                    if (i_GPSDtIdx > i_EplashDtIdx)
+                                    if (i_GPSDtIdx > i_PowerOnDtIdx)
                                     {/*GPS補正中*/
                                         dt = GLOBAL.dtMenteLog.AddSeconds(et - getdt);
                                     }

@@ -20,7 +20,7 @@ namespace WX_CT200_Console
 
 			Action action_COM_CALL = new Action(logAppender.AppendIfConsoleTab);
 			Action action = () => {
-				if(GLOBAL.str_SelectedIndex == WX_CT200_Console.Properties.Resources.WordID_Tab_Console)
+				if(GLOBAL.str_SelectedTabText == WX_CT200_Console.Properties.Resources.WordID_Tab_Console)
 					btn_LogSave.Enabled = true;
 			};
 			if (this.InvokeRequired)
@@ -107,19 +107,19 @@ namespace WX_CT200_Console
 				Byte[] bytes = Encoding.ASCII.GetBytes(text);
 				Byte[] head = new Byte[3];
 				System.Buffer.BlockCopy(bytes, (int)(0), head, (int)(0), 3);
-				if(string.Compare(Encoding.GetEncoding("Shift_JIS").GetString(head), str_Mente1) == 0)
+				if(string.Compare(Encoding.GetEncoding("Shift_JIS").GetString(head), str_MenteMsm) == 0)
 				{
 					// Copies a fixed 46 bytes regardless of text length, so a shorter slot monitor
 					// reply makes BlockCopy throw, which the caller's catch only traces.
 					System.Buffer.BlockCopy(bytes, (int)(0), GLOBAL.bs_MenteMsm, (int)(0), 46);
 					viewModel.CommandSlotMonitorUpdateMic( GLOBAL.bs_MenteMsm, (uint)46 );
 				}
-				else if(string.Compare(Encoding.GetEncoding("Shift_JIS").GetString(head), str_Mente2) == 0)
+				else if(string.Compare(Encoding.GetEncoding("Shift_JIS").GetString(head), str_MenteMsa) == 0)
 				{
 					System.Buffer.BlockCopy(bytes, (int)(0), GLOBAL.bs_MenteMsa, (int)(0), 56);
 					GLOBAL.b_MenteMsaFlag = true;
 				}
-				else if(string.Compare(Encoding.GetEncoding("Shift_JIS").GetString(head), str_Mente3) == 0){
+				else if(string.Compare(Encoding.GetEncoding("Shift_JIS").GetString(head), str_MenteMwt) == 0){
 					System.Buffer.BlockCopy(bytes, (int)(0), GLOBAL.bs_MenteMwt, (int)(0), 8);
 					viewModel.CommandWalkTestUpdateMic( GLOBAL.bs_MenteMwt, (uint)8 );
 				}
@@ -133,7 +133,7 @@ namespace WX_CT200_Console
 						GLOBAL.b_MenteMsaFlag = false;
 						viewModel.CommandSpeAnaUpdateMic( GLOBAL.bs_MenteMsa, (uint)72 );
 					}
-					if((GLOBAL.str_SelectedIndex == WX_CT200_Console.Properties.Resources.WordID_Tab_VersionUp) && (bytes[0] == 'V'))
+					if((GLOBAL.str_SelectedTabText == WX_CT200_Console.Properties.Resources.WordID_Tab_VersionUp) && (bytes[0] == 'V'))
 					{
 						GLOBAL.str_VerInfo = text;
 						this.Invoke(new MethodInvoker(() => { txt_LogMessage.Text = GLOBAL.str_VerInfo; }));
@@ -158,7 +158,7 @@ namespace WX_CT200_Console
 				Byte[] bytes = Encoding.ASCII.GetBytes(text);
 				Byte[] head = new Byte[3];
 				System.Buffer.BlockCopy(bytes, (int)(0), head, (int)(0), 3);
-				if(GLOBAL.str_SelectedIndex == WX_CT200_Console.Properties.Resources.WordID_Tab_VersionUp)
+				if(GLOBAL.str_SelectedTabText == WX_CT200_Console.Properties.Resources.WordID_Tab_VersionUp)
 				{
 					// bytes[3] is read only after the 'B','B','I' match by short-circuit, but a
 					// 3-character text starting "BBI" would index past the end.

@@ -195,7 +195,7 @@ namespace WX_CT200_Console
         }
         #endregion
 
-        #region LogReminor
+        #region LogCollection
 
         private void buttonLogFileRefer_Click(object sender, EventArgs e)
         {

@@ -412,7 +412,7 @@ namespace WX_CT200_Console
             // The current index and title are stored globally. The version-up check compares the
             // tab title, not the index, because tab positions change with the unit type.
             GLOBAL.i_SelectedIndex = tabFunction.SelectedIndex;
-            GLOBAL.str_SelectedIndex = tabFunction.SelectedTab.Text;
+            GLOBAL.str_SelectedTabText = tabFunction.SelectedTab.Text;
 
             if (demoEnable == true)
             {
@@ -443,7 +443,7 @@ namespace WX_CT200_Console
                 viewModel.CommandWalkTestStop();
             }
 
-            if (GLOBAL.str_SelectedIndex == Properties.Resources.WordID_Tab_VersionUp)
+            if (GLOBAL.str_SelectedTabText == Properties.Resources.WordID_Tab_VersionUp)
             {
                 if (GLOBAL.b_DebugFlag)
                 {

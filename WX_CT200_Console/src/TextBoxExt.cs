@@ -82,10 +82,10 @@ namespace WX_CT200_Console
             }
 
             //正規表現に一致するかチェック
-            var c = new Regex(_Mask);
+            var regex = new Regex(_Mask);
 
             //入力文字が正しくない場合は、イベントをキャンセル
-            if (c.IsMatch(e.KeyChar.ToString()) == false)
+            if (regex.IsMatch(e.KeyChar.ToString()) == false)
             {
                 e.Handled = true;
             }
@@ -102,7 +102,7 @@ namespace WX_CT200_Console
                 return;
 
             //一致するパターンを取得
-            var c = new System.Text.RegularExpressions.Regex(_Mask);
+            var regex = new Regex(_Mask);
 
             //文字数オーバーした時は、そこだけ許可する
             string clip_text = null;
@@ -123,19 +123,19 @@ namespace WX_CT200_Console
                 string pastechar = clip_text.Substring(n, 1);
                 // One failing character rejects the whole paste. Line breaks are exempt from the
                 // pattern and are inserted as they are.
-                if (pastechar != "\n" && pastechar != "\r" && !c.IsMatch(pastechar))
+                if (pastechar != "\n" && pastechar != "\r" && !regex.IsMatch(pastechar))
                 {
                     return;
                 }
             }
 
-            var a = this.Text.ToString().Length;
-            var b = this.SelectedText.ToString().Length;
+            var textLength = this.Text.Length;
+            var selectedLength = this.SelectedText.Length;
             // This is the room left once the selection is replaced. For example, with MaxLength
             // 10, Text length 8 and 3 characters selected, 10 - (8 - 3) = 5 characters fit.
-            var d = this.MaxLength - (a - b);
+            var room = this.MaxLength - (textLength - selectedLength);
 
-            if (d >= clip_text.Length)
+            if (room >= clip_text.Length)
             {
                 // Assigning SelectedText replaces the selection, or inserts at the caret when
                 // nothing is selected.
@@ -143,7 +143,7 @@ namespace WX_CT200_Console
             }
             else
             {
-                this.SelectedText = clip_text.Substring(0, d);
+                this.SelectedText = clip_text.Substring(0, room);
             }
         }
 
