@@ -414,7 +414,7 @@ namespace UsbCDC
         {
             // lRet stays -1 when not connected or when any step throws, so callers can tell those
             // cases apart from a read that returned 0.
-            long lRet = -1;
+            int lRet = -1;
             int readMax = BUFFERSIZE;
             
             try
@@ -450,8 +450,7 @@ namespace UsbCDC
             {
                 lRet = -1;
             }
-            // The result is kept in a long but narrowed back to the driver's int result here.
-            return (int)lRet;
+            return lRet;
         }
 
 

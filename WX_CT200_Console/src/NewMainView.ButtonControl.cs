@@ -293,7 +293,7 @@ namespace WX_CT200_Console
             else if ((string)comboBoxConnectDeviceKind.SelectedItem == Resources.WordID_Device_WX_SR204_SR202)
             {
                 // Test device 0 is selected before the slot monitor command is sent.
-                _comProtocolCU.SelectTestDevice((byte)0);
+                _comProtocolCU.SelectTestDevice(0);
                 Byte ch;
                 // The antenna combo index is zero-based and channels are one-based. For example,
                 // index 0 gives ch 1 and index 3 gives ch 4.
@@ -306,7 +306,7 @@ namespace WX_CT200_Console
                 _comProtocolCU.RxAvailable -= UsbComm_RxAvailable;
                 try
                 {
-                    _comProtocolCU.SlotMonitor(ch, (byte)1);
+                    _comProtocolCU.SlotMonitor(ch, 1);
                 }
                 catch
                 {
@@ -350,7 +350,7 @@ namespace WX_CT200_Console
                 _comProtocolCU.RxAvailable -= UsbComm_RxAvailable;
                 try
                 {
-                    _comProtocolCU.SlotMonitor(ch, (byte)0);
+                    _comProtocolCU.SlotMonitor(ch, 0);
                 }
                 catch
                 {
@@ -392,7 +392,7 @@ namespace WX_CT200_Console
                     _comProtocolCU.RxAvailable -= UsbComm_RxAvailable;
                     try
                     {
-                        _comProtocolCU.SlotMonitor(ch_old, (byte)0);
+                        _comProtocolCU.SlotMonitor(ch_old, 0);
                     }
                     catch
                     {
@@ -427,7 +427,7 @@ namespace WX_CT200_Console
                 _comProtocolCU.RxAvailable -= UsbComm_RxAvailable;
                 try
                 {
-                    _comProtocolCU.SimpleSpectrumAnalyzer(ch, (byte)1);
+                    _comProtocolCU.SimpleSpectrumAnalyzer(ch, 1);
                 }
                 catch
                 {
@@ -465,14 +465,14 @@ namespace WX_CT200_Console
                 _comProtocolCU.RxAvailable -= UsbComm_RxAvailable;
                 try
                 {
-                    _comProtocolCU.SimpleSpectrumAnalyzer(ch, (byte)0);
+                    _comProtocolCU.SimpleSpectrumAnalyzer(ch, 0);
                     // After the spectrum analyzer stops on channel 1, the slot monitor on that
                     // channel is started and then stopped again. The order matters: analyzer off,
                     // monitor on, monitor off.
                     if (ch == 1)
                     {
-                        _comProtocolCU.SlotMonitor(ch, (byte)1);
-                        _comProtocolCU.SlotMonitor(ch, (byte)0);
+                        _comProtocolCU.SlotMonitor(ch, 1);
+                        _comProtocolCU.SlotMonitor(ch, 0);
                     }
                 }
                 catch
@@ -514,13 +514,13 @@ namespace WX_CT200_Console
                     _comProtocolCU.RxAvailable -= UsbComm_RxAvailable;
                     try
                     {
-                        _comProtocolCU.SimpleSpectrumAnalyzer(ch_old, (byte)0);
+                        _comProtocolCU.SimpleSpectrumAnalyzer(ch_old, 0);
                         // The same analyzer-off, monitor-on, monitor-off sequence as in the normal
                         // stop is run for channel 1.
                         if (ch_old == 1)
                         {
-                            _comProtocolCU.SlotMonitor(ch_old, (byte)1);
-                            _comProtocolCU.SlotMonitor(ch_old, (byte)0);
+                            _comProtocolCU.SlotMonitor(ch_old, 1);
+                            _comProtocolCU.SlotMonitor(ch_old, 0);
                         }
                     }
                     catch
@@ -585,7 +585,7 @@ namespace WX_CT200_Console
                 _comProtocolCU.RxAvailable -= UsbComm_RxAvailable;
                 try
                 {
-                    _comProtocolCU.WalkTest(ch, (byte)1);
+                    _comProtocolCU.WalkTest(ch, 1);
                 }
                 catch
                 {
@@ -637,7 +637,7 @@ namespace WX_CT200_Console
                 _comProtocolCU.RxAvailable -= UsbComm_RxAvailable;
                 try
                 {
-                    _comProtocolCU.WalkTest(ch, (byte)0);
+                    _comProtocolCU.WalkTest(ch, 0);
                 }
                 catch
                 {
@@ -681,7 +681,7 @@ namespace WX_CT200_Console
                     _comProtocolCU.RxAvailable -= UsbComm_RxAvailable;
                     try
                     {
-                        _comProtocolCU.WalkTest(ch_old, (byte)0);
+                        _comProtocolCU.WalkTest(ch_old, 0);
                         // The previous channel is cleared to 0xFF only after the stop succeeds, so
                         // a failed stop can be retried.
                         GLOBAL.OldCh_wt = 0xFF;
@@ -790,7 +790,7 @@ namespace WX_CT200_Console
                             (string)comboBoxVersionUpTarget.SelectedItem == Resources.WordID_VersionUp_SR_Fpga ||
                             (string)comboBoxVersionUpTarget.SelectedItem == Resources.WordID_VersionUp_SR_Dsp)            // SR-App更新 or SR-FPGA更新 or SR-DSP更新 選択時
                         {
-                            BoolResult = _comProtocolCU.SelectTestDevice((byte)0);
+                            BoolResult = _comProtocolCU.SelectTestDevice(0);
                                 
                             if (BoolResult == false)                // 試験対象機器選択処理結果
                             {
@@ -803,7 +803,7 @@ namespace WX_CT200_Console
                             (string)comboBoxVersionUpTarget.SelectedItem == Resources.WordID_VersionUp_SE_Fpga ||
                             (string)comboBoxVersionUpTarget.SelectedItem == Resources.WordID_VersionUp_SE_Dsp)                  // SEm-App選択時
                         {
-                            BoolResult = _comProtocolCU.SelectTestDevice((byte)0);
+                            BoolResult = _comProtocolCU.SelectTestDevice(0);
 
                             if (BoolResult == false)                // 試験対象機器選択処理結果
                             {
@@ -819,7 +819,7 @@ namespace WX_CT200_Console
                             BoolResult = _comProtocolCU.SelectTestDevice((byte)(comboBoxVersionUpUnitNum.SelectedIndex + 1));
                             if (BoolResult == true)                // 試験対象機器選択処理
                             {
-                                BoolResult = _comProtocolCU.SelectTestCPU((byte)0);
+                                BoolResult = _comProtocolCU.SelectTestCPU(0);
                             }
                         }
                         else if ((string)comboBoxVersionUpTarget.SelectedItem == Resources.WordID_VersionUp_SA_App2)         // SA-App2更新 選択時
@@ -827,7 +827,7 @@ namespace WX_CT200_Console
                             BoolResult = _comProtocolCU.SelectTestDevice((byte)(comboBoxVersionUpUnitNum.SelectedIndex + 1));
                             if (BoolResult == true)                // 試験対象機器選択処理
                             {
-                                BoolResult = _comProtocolCU.SelectTestCPU((byte)1);
+                                BoolResult = _comProtocolCU.SelectTestCPU(1);
                             }
                         }
                         else if ((string)comboBoxVersionUpTarget.SelectedItem == Resources.WordID_VersionUp_SA_Fpga)        // SA-FPGA更新 選択時
@@ -835,7 +835,7 @@ namespace WX_CT200_Console
                             BoolResult = _comProtocolCU.SelectTestDevice((byte)(comboBoxVersionUpUnitNum.SelectedIndex + 1));
                             if (BoolResult == true)                // 試験対象機器選択処理
                             {
-                                BoolResult = _comProtocolCU.SelectTestCPU((byte)0);
+                                BoolResult = _comProtocolCU.SelectTestCPU(0);
                             }
                         }
 
@@ -929,7 +929,7 @@ namespace WX_CT200_Console
                                     hdata[7] = 0x30;
                                     hdata[8] = 0x00;
 
-                                    string verinfo = System.Text.Encoding.ASCII.GetString(hdata.ToArray());
+                                    string verinfo = System.Text.Encoding.ASCII.GetString(hdata);
                                     GLOBAL.str_VerInfo = verinfo;
                                     // バージョン情報をフォームに表示させる
                                     Invoke((MethodInvoker)delegate
@@ -986,7 +986,7 @@ namespace WX_CT200_Console
                 BoolResult = _comProtocolCU.SelectTestDevice(auno);
                 if (BoolResult == true)   // 試験対象機器選択処理
                 {
-                    BoolResult = _comProtocolCU.SelectTestCPU((byte)0);
+                    BoolResult = _comProtocolCU.SelectTestCPU(0);
                     if (BoolResult == true)    // 試験対象機器選択処理
                     {
                         BoolResult = _comProtocolCU.GetDeviceVersion(out data, ref response);

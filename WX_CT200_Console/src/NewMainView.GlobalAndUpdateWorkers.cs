@@ -280,7 +280,7 @@ namespace WX_CT200_Console
 
                     execute_cmd = "bvs";
                     actionDebug("command:" + execute_cmd);
-                    MainView._comProtocolMic.MigrationVersionUpBBIC(fileLength, (ushort)wVersionSum);
+                    MainView._comProtocolMic.MigrationVersionUpBBIC(fileLength, wVersionSum);
 
                     execute_cmd = "bfd";
                     actionDebug("command:" + execute_cmd);
@@ -324,7 +324,7 @@ namespace WX_CT200_Console
                                     nowData = string.Empty;
                                 }
                                 nowOutLength += nowLength;
-                                nowData += MainView._intelHex.GetData(data).ToString();
+                                nowData += MainView._intelHex.GetData(data);
 
                             }
                         }
@@ -611,7 +611,7 @@ namespace WX_CT200_Console
 
                         execute_cmd = "bvs";
                         actionDebug("command:" + execute_cmd);
-                        MainView._comProtocolPS200.MigrationVersionUpBBIC(fileLength, (ushort)wVersionSum);
+                        MainView._comProtocolPS200.MigrationVersionUpBBIC(fileLength, wVersionSum);
 
                         execute_cmd = "bfd";
                         actionDebug("command:" + execute_cmd);
@@ -620,7 +620,7 @@ namespace WX_CT200_Console
                     {
                         execute_cmd = "dvs";
                         actionDebug("command:" + execute_cmd);
-                        MainView._comProtocolPS200.MigrationVersionUpDSP(fileLength, (ushort)wVersionSum);
+                        MainView._comProtocolPS200.MigrationVersionUpDSP(fileLength, wVersionSum);
 
                         execute_cmd = "dfd";
                         actionDebug("command:" + execute_cmd);

@@ -20,7 +20,7 @@ namespace WX_CT200_Console
             string str = "";
             // Every lookup in this file falls back to wID_1032 for any value it does not list, so
             // unknown codes never cause an exception; they only show the same generic text.
-            switch ((int)param)
+            switch (param)
             {
                 // Codes come in groups by high nibble (0x1x, 0x2x, 0x3x, plus 0x40 and 0x50); a
                 // new code must be added here as its own case, or it falls through to the default
@@ -142,7 +142,7 @@ namespace WX_CT200_Console
             string str = "";
             // Only 0 and 1 are defined; any other value, negative ones included, goes to the
             // generic text.
-            switch ((int)param)
+            switch (param)
             {
                 case 0x00:
                     str = Properties.Resources.wID_1289; // 29:17:1
@@ -164,7 +164,7 @@ namespace WX_CT200_Console
         private string Log_LCF(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 case 0x00:
                     str = Properties.Resources.wID_1291; // 29:19:1
@@ -186,7 +186,7 @@ namespace WX_CT200_Console
         private string Log_PAD(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 // Case 0x01 maps to wID_1287 and case 0x02 to wID_1288, while the resource index
                 // comments run 14, 16, 15, so the order of the resource IDs does not follow the
@@ -214,7 +214,7 @@ namespace WX_CT200_Console
         private string Log_MicType(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 // Codes 0 through 6 map in order to wID_1277 through wID_1283; an extra gain step
                 // needs both a new case and a new resource.
@@ -253,7 +253,7 @@ namespace WX_CT200_Console
         private string Log_Bat(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 case 0x00:
                     str = Properties.Resources.wID_1284; // 29:12:1
@@ -275,7 +275,7 @@ namespace WX_CT200_Console
         private string Log_PHS(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 case 0x00:
                     str = Properties.Resources.wID_1293; // 29:21:1
@@ -297,7 +297,7 @@ namespace WX_CT200_Console
         private string Log_DataChange(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 // The codes 0x00, 0x20 and 0x40 reuse the device type texts for the matching type
                 // codes, so changing those resources changes both logs.
@@ -324,7 +324,7 @@ namespace WX_CT200_Console
         private string Log_InitType(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 case 0x00:
                     str = Properties.Resources.wID_1295; // 29:23:1
@@ -346,7 +346,7 @@ namespace WX_CT200_Console
         private string Log_Reason1(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 case 0x00:
                     str = Properties.Resources.wID_1300; // 29:27:1
@@ -369,7 +369,7 @@ namespace WX_CT200_Console
         private string Log_Reason2(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 case 0x10:
                     str = Properties.Resources.wID_1301; // 29:28:1
@@ -397,7 +397,7 @@ namespace WX_CT200_Console
         private string Log_Reason5(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 case 0x20:
                     str = Properties.Resources.wID_1304; // 29:31:1
@@ -419,7 +419,7 @@ namespace WX_CT200_Console
         private string Log_Reason6(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 case 0x30:
                     str = Properties.Resources.wID_1306; // 29:33:1
@@ -441,7 +441,7 @@ namespace WX_CT200_Console
         private string Log_Reason7(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 case 0x40:
                     str = Properties.Resources.wID_1308; // 29:35:1
@@ -470,7 +470,7 @@ namespace WX_CT200_Console
         private string Log_Reason8(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 case 0x40:
                     str = Properties.Resources.wID_1308; // 29:35:1
@@ -495,7 +495,7 @@ namespace WX_CT200_Console
         private string Log_Reason10(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 case 0x50:
                     str = Properties.Resources.wID_1313; // 29:40:1
@@ -517,7 +517,7 @@ namespace WX_CT200_Console
         private string Log_Reason11(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 // This group covers 0x60 through 0x63 only; each reason group uses its own high
                 // nibble, so a value from another group gives the generic text.
@@ -547,7 +547,7 @@ namespace WX_CT200_Console
         private string Log_FieldSelect(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 // Codes 0 through 3 map in order to wID_1376 through wID_1379.
                 case 0x00:
@@ -599,7 +599,7 @@ namespace WX_CT200_Console
         private string Log_Compatibility(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 case 0x00:
                     str = Properties.Resources.wID_1391; // 29:73:1
@@ -621,7 +621,7 @@ namespace WX_CT200_Console
         private string Log_AntSetting(int param)
         {
             string str = "";
-            switch ((int)param)
+            switch (param)
             {
                 case 0x00:
                     str = Properties.Resources.wID_1393; // 29:75:1

@@ -325,11 +325,11 @@ namespace WX_CT200_Console
                                         // 0.9. The * 100 / 100 does not change the value.
                                         if (_log[i * 16 + 11] != 6)
                                         {
-                                            t_Log += ' ' + Properties.Resources.wID_1360 + (Math.Round((double)_log[i * 16 + 10] * 1.8 / 255.0 * 100.0 / 100.0, 2)).ToString("0.##") + Properties.Resources.wID_1033;
+                                            t_Log += ' ' + Properties.Resources.wID_1360 + (Math.Round(_log[i * 16 + 10] * 1.8 / 255.0 * 100.0 / 100.0, 2)).ToString("0.##") + Properties.Resources.wID_1033;
                                         }
                                         else
                                         {
-                                            t_Log += ' ' + Properties.Resources.wID_1360 + (Math.Round((double)_log[i * 16 + 10] * 7.2 / 255.0 * 100.0 / 100.0, 2)).ToString("0.##") + Properties.Resources.wID_1033;
+                                            t_Log += ' ' + Properties.Resources.wID_1360 + (Math.Round(_log[i * 16 + 10] * 7.2 / 255.0 * 100.0 / 100.0, 2)).ToString("0.##") + Properties.Resources.wID_1033;
                                         }
                                         break;
                                     case (int)GLOBAL.enMenteLogID.enMenteLogID_FREQ_SET_Stop:
@@ -395,11 +395,11 @@ namespace WX_CT200_Console
                                         t_Log += ' ' + Properties.Resources.wID_1359 + (_log[i * 16 + 9] + 1).ToString();
                                         if (_log[i * 16 + 11] != 6)
                                         {
-                                            t_Log += ' ' + Properties.Resources.wID_1360 + (Math.Round((double)_log[i * 16 + 10] * 1.8 / 255.0 * 100.0 / 100.0, 2)).ToString("0.##") + Properties.Resources.wID_1033;
+                                            t_Log += ' ' + Properties.Resources.wID_1360 + (Math.Round(_log[i * 16 + 10] * 1.8 / 255.0 * 100.0 / 100.0, 2)).ToString("0.##") + Properties.Resources.wID_1033;
                                         }
                                         else
                                         {
-                                            t_Log += ' ' + Properties.Resources.wID_1360 + (Math.Round((double)_log[i * 16 + 10] * 7.2 / 255.0 * 100.0 / 100.0, 2)).ToString("0.##") + Properties.Resources.wID_1033;
+                                            t_Log += ' ' + Properties.Resources.wID_1360 + (Math.Round(_log[i * 16 + 10] * 7.2 / 255.0 * 100.0 / 100.0, 2)).ToString("0.##") + Properties.Resources.wID_1033;
                                         }
                                         // The top bit of byte 13 is masked off before it is
                                         // combined with byte 14 into four hex digits. For example,

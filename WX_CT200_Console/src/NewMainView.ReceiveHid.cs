@@ -101,27 +101,27 @@ namespace WX_CT200_Console
 			
 			// The first three bytes of each HID report are dropped, so rcvCount must be at least 3
 			// or Take gets a negative count and yields nothing.
-			text = System.Text.Encoding.ASCII.GetString(readDataBuffer.Skip(3).Take((int)rcvCount - 3).ToArray());
+			text = System.Text.Encoding.ASCII.GetString(readDataBuffer.Skip(3).Take(rcvCount - 3).ToArray());
 			if(text.Length >= 3)	//文字列があるか
 			{
 				Byte[] bytes = Encoding.ASCII.GetBytes(text);
 				Byte[] head = new Byte[3];
-				System.Buffer.BlockCopy(bytes, (int)(0), head, (int)(0), 3);
+				System.Buffer.BlockCopy(bytes, 0, head, 0, 3);
 				if(string.Compare(Encoding.GetEncoding("Shift_JIS").GetString(head), str_MenteMsm) == 0)
 				{
 					// Copies a fixed 46 bytes regardless of text length, so a shorter slot monitor
 					// reply makes BlockCopy throw, which the caller's catch only traces.
-					System.Buffer.BlockCopy(bytes, (int)(0), GLOBAL.bs_MenteMsm, (int)(0), 46);
-					viewModel.CommandSlotMonitorUpdateMic( GLOBAL.bs_MenteMsm, (uint)46 );
+					System.Buffer.BlockCopy(bytes, 0, GLOBAL.bs_MenteMsm, 0, 46);
+					viewModel.CommandSlotMonitorUpdateMic( GLOBAL.bs_MenteMsm, 46 );
 				}
 				else if(string.Compare(Encoding.GetEncoding("Shift_JIS").GetString(head), str_MenteMsa) == 0)
 				{
-					System.Buffer.BlockCopy(bytes, (int)(0), GLOBAL.bs_MenteMsa, (int)(0), 56);
+					System.Buffer.BlockCopy(bytes, 0, GLOBAL.bs_MenteMsa, 0, 56);
 					GLOBAL.b_MenteMsaFlag = true;
 				}
 				else if(string.Compare(Encoding.GetEncoding("Shift_JIS").GetString(head), str_MenteMwt) == 0){
-					System.Buffer.BlockCopy(bytes, (int)(0), GLOBAL.bs_MenteMwt, (int)(0), 8);
-					viewModel.CommandWalkTestUpdateMic( GLOBAL.bs_MenteMwt, (uint)8 );
+					System.Buffer.BlockCopy(bytes, 0, GLOBAL.bs_MenteMwt, 0, 8);
+					viewModel.CommandWalkTestUpdateMic( GLOBAL.bs_MenteMwt, 8 );
 				}
 				else{
 					// A spectrum analysis reply arrives in two reports: the 56-byte head sets
@@ -129,9 +129,9 @@ namespace WX_CT200_Console
 					// 72-byte buffer (56 + 16) before the view is updated.
 					if(GLOBAL.b_MenteMsaFlag && text.Length == 17)
 					{
-						System.Buffer.BlockCopy(bytes, (int)(0), GLOBAL.bs_MenteMsa, (int)(56), 16);
+						System.Buffer.BlockCopy(bytes, 0, GLOBAL.bs_MenteMsa, 56, 16);
 						GLOBAL.b_MenteMsaFlag = false;
-						viewModel.CommandSpeAnaUpdateMic( GLOBAL.bs_MenteMsa, (uint)72 );
+						viewModel.CommandSpeAnaUpdateMic( GLOBAL.bs_MenteMsa, 72 );
 					}
 					if((GLOBAL.str_SelectedTabText == WX_CT200_Console.Properties.Resources.WordID_Tab_VersionUp) && (bytes[0] == 'V'))
 					{
@@ -152,12 +152,12 @@ namespace WX_CT200_Console
 				return false;
 			}
 			
-			text = System.Text.Encoding.ASCII.GetString(readDataBuffer.Skip(3).Take((int)rcvCount - 3).ToArray());
+			text = System.Text.Encoding.ASCII.GetString(readDataBuffer.Skip(3).Take(rcvCount - 3).ToArray());
 			if(text.Length >= 3)	//文字列があるか
 			{
 				Byte[] bytes = Encoding.ASCII.GetBytes(text);
 				Byte[] head = new Byte[3];
-				System.Buffer.BlockCopy(bytes, (int)(0), head, (int)(0), 3);
+				System.Buffer.BlockCopy(bytes, 0, head, 0, 3);
 				if(GLOBAL.str_SelectedTabText == WX_CT200_Console.Properties.Resources.WordID_Tab_VersionUp)
 				{
 					// bytes[3] is read only after the 'B','B','I' match by short-circuit, but a

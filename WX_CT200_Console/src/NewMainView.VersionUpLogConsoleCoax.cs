@@ -644,7 +644,7 @@ namespace WX_CT200_Console
                     // The second argument is 1 to start the check and 0 to stop it (see
                     // proc_buttonTransQltyStop). ch and _antennaNo always hold the same value
                     // here, because every Exec button assigns _antennaNo inside the call.
-                    if(_comProtocolCU.GetCoaxTransQltyStatus((byte)ch, (byte)1))
+                    if(_comProtocolCU.GetCoaxTransQltyStatus((byte)ch, 1))
                     {
                         // タイマ起動（10秒）
                         _timerTransQltyChk.Interval = 10000;
@@ -677,7 +677,7 @@ namespace WX_CT200_Console
             try
             {
                 // NG時の何もしない
-                if (_comProtocolCU.GetCoaxTransQltyStatus((byte)_antennaNo, (byte)0))
+                if (_comProtocolCU.GetCoaxTransQltyStatus((byte)_antennaNo, 0))
                 {
                 }
             }
