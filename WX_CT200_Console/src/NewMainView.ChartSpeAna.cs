@@ -39,7 +39,7 @@ namespace WX_CT200_Console
             chartSpeAna.ChartAreas[0].AxisX.Maximum = 32.5;
             chartSpeAna.ChartAreas[0].AxisX.Interval = 1;
             chartSpeAna.ChartAreas[0].AxisX.IntervalOffset = 0;
-            if (GLOBAL.i_UiModeType == 0)//用于指定使用频段显示模式(0:国内频段模式，1:英制频段模式)
+            if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)//用于指定使用频段显示模式(0:国内频段模式，1:英制频段模式)
             {
                 // CustomLabels.Add(from, to, text) centres the text midway between from and to.
                 // Here (0 + -1) / 2 = -0.5, which is the left edge of bar 0.
@@ -127,7 +127,7 @@ namespace WX_CT200_Console
             //线条
             LineAnnotation lineAnnotation0;
             RectangleAnnotation rectangleAnnotation3;
-            if (GLOBAL.i_UiModeType == 0)//用于指定使用频段显示模式(0:国内频段模式，1:英制频段模式)
+            if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)//用于指定使用频段显示模式(0:国内频段模式，1:英制频段模式)
             {
                 lineAnnotation0 = new LineAnnotation();
                 //设置线条颜色
@@ -179,7 +179,7 @@ namespace WX_CT200_Console
             lineAnnotation1.Alignment = System.Drawing.ContentAlignment.MiddleCenter;
             lineAnnotation1.IsSizeAlwaysRelative = false;
 
-            if (GLOBAL.i_UiModeType == 0)//用于指定使用频段显示模式(0:国内频段模式，1:英制频段模式)
+            if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)//用于指定使用频段显示模式(0:国内频段模式，1:英制频段模式)
             {
                 // X 27..32 matches the light-blue bars 27..32 in this mode.
                 lineAnnotation1.X = 27;
@@ -208,7 +208,7 @@ namespace WX_CT200_Console
             rectangleAnnotation4.AxisY = chartSpeAna.ChartAreas[0].AxisY;
             rectangleAnnotation4.Alignment = System.Drawing.ContentAlignment.MiddleCenter;
             rectangleAnnotation4.IsSizeAlwaysRelative = false;
-            if (GLOBAL.i_UiModeType == 0)//用于指定使用频段显示模式(0:国内频段模式，1:英制频段模式)
+            if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)//用于指定使用频段显示模式(0:国内频段模式，1:英制频段模式)
             {
                 // The centre is 28 + 3 / 2 = 29.5, the middle of bars 27..32. In the other mode it
                 // is 1 + 2 / 2 = 2, the middle of bars 0..4.
@@ -225,7 +225,7 @@ namespace WX_CT200_Console
             rectangleAnnotation4.Text = Properties.Resources.WordID_DECT;
             chartSpeAna.Annotations.Add(rectangleAnnotation4);
 
-            if (GLOBAL.i_UiModeType == 0)//用于指定使用频段显示模式(0:国内频段模式，1:英制频段模式)
+            if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)//用于指定使用频段显示模式(0:国内频段模式，1:英制频段模式)
             {
                 // This field is assigned only in mode 0, so this method leaves it unset in the
                 // other mode.
@@ -263,7 +263,7 @@ namespace WX_CT200_Console
             {
                 series.Points.AddXY(i, 0);
             }
-            if (GLOBAL.i_UiModeType == 0)//用于指定使用频段显示模式(0:国内频段模式，1:英制频段模式)
+            if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)//用于指定使用频段显示模式(0:国内频段模式，1:英制频段模式)
             {
                 // Colour group boundaries at 18 and 27 line up with the X labels at 17.5 and 26.5
                 // and with the bracket at 27..32.

@@ -366,7 +366,7 @@ namespace WX_CT200_Console
             tableLayoutPanelSlotMonitor.Controls.Add(label01, 0, 2);
             // Ui mode 0 uses 6 antenna rows and any other mode uses 5. The frequency label's row
             // span must equal the antenna count iMaxAntenna below.
-            if (GLOBAL.i_UiModeType == 0)
+            if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)
             {
                 tableLayoutPanelSlotMonitor.SetRowSpan(label01, 6);
             }
@@ -377,7 +377,7 @@ namespace WX_CT200_Console
 
             // AntennaNo表示
             int iMaxAntenna;
-            if (GLOBAL.i_UiModeType == 0)
+            if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)
             {
                 iMaxAntenna = 6;
             }

@@ -120,14 +120,14 @@ namespace WX_CT200_Console
                                 }
                                 // Event 0 with device 0 marks the time-base record. Only the last
                                 // match is kept, because later records overwrite the index.
-                                if ((_log[i * 16 + 4] == 0) && (_log[i * 16 + 5] == 0))
+                                if ((_log[i * 16 + 4] == (byte)GLOBAL.enMenteLogID.enMenteLogID_PowerON) && (_log[i * 16 + 5] == 0))
                                 {
                                     i_PowerOnDtIdx = i;
                                 }
                                 // Event 68 with device 0 is the record whose seconds count is
                                 // paired with GLOBAL.dtMenteLog. Again only the last match is
                                 // kept.
-                                if ((_log[i * 16 + 4] == 68) && (_log[i * 16 + 5] == 0))
+                                if ((_log[i * 16 + 4] == (byte)GLOBAL.enMenteLogID.enMenteLogID_GPS_DataGet) && (_log[i * 16 + 5] == 0))
                                 {
                                     i_GPSDtIdx = i;
                                 }
@@ -190,7 +190,7 @@ namespace WX_CT200_Console
                                 // UI mode 0 writes the date year first; any other mode writes it
                                 // month first. The comma inside the format string splits date and
                                 // time into two CSV columns.
-                                if (GLOBAL.i_UiModeType == 0)
+                                if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)
                                 {
                                     t_Log += linecnt + "," + dt.ToString("yyyy/MM/dd,HH:mm:ss") + ",";
                                 }
@@ -207,7 +207,7 @@ namespace WX_CT200_Console
                                 switch (eventID)
                                 {
                                     case (int)GLOBAL.enMenteLogID.enMenteLogID_PowerON:
-                                        if (GLOBAL.i_UiModeType == 0)
+                                        if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)
                                         {
                                             t_Log += Properties.Resources.wID_1367 + ',';
                                             t_Log += Log_GetDeviceType(_log[i * 16 + 5]) + ',' + Properties.Resources.wID_1321 + ',';
@@ -456,7 +456,7 @@ namespace WX_CT200_Console
                                         // than byte 5 of the record.
                                         t_Log += Log_GetDeviceType(80) + ',' + Properties.Resources.wID_1347 + ',';
                                         t_Log += Properties.Resources.wID_1366 + ' ';
-                                        if (GLOBAL.i_UiModeType == 0)
+                                        if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)
                                         {
                                             // The year is two big-endian bytes; 0x07 and 0xE4 give
                                             // 2020. Month, day and time parts are not zero-padded.

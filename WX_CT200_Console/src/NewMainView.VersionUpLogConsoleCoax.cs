@@ -183,11 +183,11 @@ namespace WX_CT200_Console
                 // matching the hex and LDR filters in the file dialog.
                 if ((string)comboBoxVersionUpTarget.SelectedItem == Resources.WordID_VersionUp_PS_Cpu)
                 {
-                    VersionUp_PS200_BBIC(0);
+                    VersionUp_PS200_BBIC((int)PS200_CPUType.PS200_BBIC);
                 }
                 else
                 {
-                    VersionUp_PS200_BBIC(1);
+                    VersionUp_PS200_BBIC((int)PS200_CPUType.PS200_DSP);
                 }
                 GLOBAL.b_VerUpFlag = false;
                 RequestVersionInfo();

@@ -169,7 +169,7 @@ namespace WX_CT200_Console
             this.comboBoxConnectDeviceKind.DropDownStyle = ComboBoxStyle.DropDownList;
             this.comboBoxConnectDeviceKind.Items.Add(Properties.Resources.WordID_Device_WX_SR204_SR202);
             this.comboBoxConnectDeviceKind.Items.Add(Properties.Resources.WordID_Device_WX_ST200_ST400);
-            if (GLOBAL.i_UiModeType == 0)
+            if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)
             {
                 this.comboBoxConnectDeviceKind.Items.Add(Properties.Resources.WordID_Device_WX_PS200);
 
@@ -212,7 +212,7 @@ namespace WX_CT200_Console
             this.comboBoxWalkTestMicNum.DropDownStyle = ComboBoxStyle.DropDownList;
             // UI mode 0 offers mics 1-16 and other modes 1-2. The entry text is the mic number,
             // and its index is that number minus 1.
-            if (GLOBAL.i_UiModeType == 0)
+            if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)
             {
                 for (int i = 1; i <= 16; i++)
                 {
@@ -339,7 +339,7 @@ namespace WX_CT200_Console
                 case "SpeAnaBaseStationState":
                     // Base-station changes are ignored outside UI mode 0. The annotation is only
                     // recoloured there.
-                    if (GLOBAL.i_UiModeType == 0)
+                    if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)
                     {
                         if (chartSpeAna.InvokeRequired)
                         {
@@ -409,7 +409,7 @@ namespace WX_CT200_Console
         {
             decideEnable_buttonSlotMonitorStart_buttonSlotMonitorStop();
             // Outside UI mode 0 the third legend row is hidden again on every start/stop change.
-            if (GLOBAL.i_UiModeType != 0)
+            if (GLOBAL.i_UiModeType != (int)UI_MODE_TYPE.UI_MODE_JA_JP)
             {
                 labelSlotMonitorLegendTitle3.Visible = false;
                 labelSlotMonitorLegendContent3.Visible = false;
@@ -429,7 +429,7 @@ namespace WX_CT200_Console
         }
         private void propertyChangedSpeAnaBaseStationState()
         {
-            if (GLOBAL.i_UiModeType == 0)
+            if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)
             {
                 // Text and border always take the same colour in either state.
                 if (viewModel.SpeAnaBaseStationState == true)
@@ -447,7 +447,7 @@ namespace WX_CT200_Console
         private void propertyChangedSubfuncSlotMonitorValue()
         {
             int CH_SIZE;
-            if (GLOBAL.i_UiModeType == 0)
+            if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)
             {
                 CH_SIZE = 6;
             }

@@ -110,7 +110,7 @@ namespace WX_CT200_Console
                         comboBoxVersionUpTarget.Items.Add(Properties.Resources.WordID_VersionUp_SR_Dsp);
                         // The SE entries are offered only when GLOBAL.i_UiModeType is 0. The SR
                         // and SA entries are always present.
-                        if (GLOBAL.i_UiModeType == 0)
+                        if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)
                         {
                             comboBoxVersionUpTarget.Items.Add(Properties.Resources.WordID_VersionUp_SE_App);
                             comboBoxVersionUpTarget.Items.Add(Properties.Resources.WordID_VersionUp_SE_Fpga);
@@ -126,7 +126,7 @@ namespace WX_CT200_Console
                         comboBoxVersionUpTarget.Items.Add(Properties.Resources.WordID_VersionUp_SR_App);
                         comboBoxVersionUpTarget.Items.Add(Properties.Resources.WordID_VersionUp_SR_Fpga);
                         comboBoxVersionUpTarget.Items.Add(Properties.Resources.WordID_VersionUp_SR_Dsp);
-                        if (GLOBAL.i_UiModeType == 0)
+                        if (GLOBAL.i_UiModeType == (int)UI_MODE_TYPE.UI_MODE_JA_JP)
                         {
                             comboBoxVersionUpTarget.Items.Add(Properties.Resources.WordID_VersionUp_SE_App);
                             comboBoxVersionUpTarget.Items.Add(Properties.Resources.WordID_VersionUp_SE_Fpga);
