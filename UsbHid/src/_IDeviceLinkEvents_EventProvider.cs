@@ -1,5 +1,4 @@
 namespace UsbHid {
-    using System;
     using System.Runtime.InteropServices;
     using System.Runtime.InteropServices.ComTypes;
     

@@ -3,7 +3,6 @@ namespace WX_CT200_Console
     using System;
     using System.Collections.Generic;
     using System.IO;
-    using System.Linq;
 
     public class IntelHex
     {
@@ -39,25 +38,14 @@ namespace WX_CT200_Console
             // Every line is kept as read, including blank ones. CheckFormat rejects a blank line
             // with "convert error".
             var hexData = new List<string>();
-            try
-            {
-                var line = string.Empty;
+            var line = string.Empty;
 
-                using (var reader = new StreamReader(filePath))
+            using (var reader = new StreamReader(filePath))
+            {
+                while ((line = reader.ReadLine()) != null)
                 {
-                    while ((line = reader.ReadLine()) != null)
-                    {
-                        hexData.Add(line);
-                    }
+                    hexData.Add(line);
                 }
-            }
-            catch (FileNotFoundException e)
-            {
-                throw e;
-            }
-            catch (Exception)
-            {
-                throw;
             }
 
             return hexData.ToArray();

@@ -1,15 +1,9 @@
 using System;
 using System.Drawing;
-using System.Data;
-using System.IO.Ports;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
-using WX_CT200_Protocol;
 using System.Timers;
-using System.Windows.Forms.DataVisualization.Charting;
 using WX_CT200_Console.Properties;
-using ViewModelCommon;
 
 namespace WX_CT200_Console
 {

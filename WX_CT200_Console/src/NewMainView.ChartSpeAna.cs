@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using System.Drawing;
-using System.Drawing.Text;
 using System.Windows.Forms.DataVisualization.Charting;
-using ComProtocol;
 
 namespace WX_CT200_Console
 {

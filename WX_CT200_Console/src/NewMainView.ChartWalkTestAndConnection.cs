@@ -2,13 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using UsbHidNet;
-using ViewModelCommon;
 using System.Windows.Forms.DataVisualization.Charting;
-using WX_CT200_Protocol;
-using System.Drawing.Drawing2D;
-
-
 
 namespace WX_CT200_Console
 {
@@ -241,7 +235,6 @@ namespace WX_CT200_Console
 
             // ストリップラインの設定
             StripLine stripLine1 = new StripLine();
-            stripLine1.Interval = 60;
             stripLine1.Interval = 30;
             stripLine1.BorderColor = System.Drawing.ColorTranslator.FromHtml("#00C0FF");
             chartWalkTest.ChartAreas[0].AxisY.StripLines.Add(stripLine1);//y軸に線追加
@@ -249,13 +242,7 @@ namespace WX_CT200_Console
 
         private string GetAssemblyVersion()
         {
-            System.Reflection.Assembly myAssembly;
-            System.Reflection.AssemblyName myAssemblyName;
-            myAssembly = System.Reflection.Assembly.GetExecutingAssembly();
-            myAssemblyName = myAssembly.GetName();
-            string verText = "V" + myAssemblyName.Version.ToString();
-            verText = verText.Substring(0, verText.Length);
-            return verText;
+            return "V" + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
         }
 
         private void SetUsbConnection(bool connection)
@@ -416,44 +403,38 @@ namespace WX_CT200_Console
 
         private void MicListRenew(bool amodel, bool pairmode)
         {
-            MethodInvoker methodInvoker = null;
+            // The walk test offers 16 microphones, or only 8 when A mode is on and pair mode
+            // is off.
+            int micnum = 16;
+            if ((amodel == true) && (pairmode == false))//Aモードシングル
             {
-                // The walk test offers 16 microphones, or only 8 when A mode is on and pair mode
-                // is off.
-                int micnum = 16;
-                if ((amodel == true) && (pairmode == false))//Aモードシングル
-                {
-                    micnum = 8;
-                }
+                micnum = 8;
+            }
 
-                //CMD_ConfirmConnectSR取得値と一致してない場合、書き換える
-                if (_WalkMicNum != micnum)
+            //CMD_ConfirmConnectSR取得値と一致してない場合、書き換える
+            if (_WalkMicNum != micnum)
+            {
+                _WalkMicNum = micnum;
+                MethodInvoker methodInvoker = delegate ()
                 {
-                    _WalkMicNum = micnum;
-                    if (methodInvoker == null)
+                    _SelectedMicIndex = comboBoxWalkTestMicNum.SelectedIndex;
+                    comboBoxWalkTestMicNum.Items.Clear();
+                    for (int i = 1; i <= micnum; i++)
                     {
-                        methodInvoker = delegate ()
-                        {
-                            _SelectedMicIndex = comboBoxWalkTestMicNum.SelectedIndex;
-                            comboBoxWalkTestMicNum.Items.Clear();
-                            for (int i = 1; i <= micnum; i++)
-                            {
-                                comboBoxWalkTestMicNum.Items.Add(i.ToString());
-                            }
-
-                            //選択マイクNOだった部分が削られた場合、1番に変更
-                            if (_SelectedMicIndex >= micnum)
-                            {
-                                _SelectedMicIndex = 0;
-                            }
-
-                            comboBoxWalkTestMicNum.SelectedIndex = _SelectedMicIndex;
-                        };
+                        comboBoxWalkTestMicNum.Items.Add(i.ToString());
                     }
-                    // Invoke waits for the list rebuild. When called from the UI thread, the
-                    // delegate runs directly.
-                    this.Invoke(methodInvoker);
-                }
+
+                    //選択マイクNOだった部分が削られた場合、1番に変更
+                    if (_SelectedMicIndex >= micnum)
+                    {
+                        _SelectedMicIndex = 0;
+                    }
+
+                    comboBoxWalkTestMicNum.SelectedIndex = _SelectedMicIndex;
+                };
+                // Invoke waits for the list rebuild. When called from the UI thread, the
+                // delegate runs directly.
+                this.Invoke(methodInvoker);
             }
         }
         private void UsbComm_DeviceConnected() {

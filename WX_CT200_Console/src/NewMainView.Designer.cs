@@ -159,7 +159,7 @@ namespace WX_CT200_Console
             // 
             resources.ApplyResources(this.labelConnectDevice, "labelConnectDevice");
             this.labelConnectDevice.Name = "labelConnectDevice";
-            this.labelConnectDevice.Text = global::WX_CT200_Console.Properties.Resources.WordID_ConnectedEquipment; ;
+            this.labelConnectDevice.Text = global::WX_CT200_Console.Properties.Resources.WordID_ConnectedEquipment;
             // 
             // labelConnectState
             // 

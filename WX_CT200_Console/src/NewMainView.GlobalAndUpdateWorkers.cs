@@ -1,18 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Threading;
 using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
-using System.IO.Ports;
-
-using UsbHidNet;
-
-using WX_CT200_Console.Properties;
-using ComProtocol;
 
 namespace WX_CT200_Console
 {

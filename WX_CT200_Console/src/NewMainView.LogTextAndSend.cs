@@ -3,11 +3,6 @@ namespace WX_CT200_Console
     using System;
     using System.Text;
     using System.Windows.Forms;
-    using UsbHidNet;
-    using System.Net.Sockets;
-    using System.Drawing.Imaging;
-    using System.Media;
-    using WX_CT200_Protocol;
 
     public partial class NewMainView : Form
     {

@@ -1,14 +1,10 @@
 using System;
-using System.Data;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
-using System.Security.Cryptography;
-using System.Reflection;
 
 using ComProtocolFunc;
-using System.Windows.Forms.DataVisualization.Charting;
 namespace WX_CT200_Console
 {
     public partial class NewMainView : Form
@@ -84,7 +80,7 @@ namespace WX_CT200_Console
                     if (buffer[1] == 0)
                     {
                         timer_keepaliveCU.Enabled = true;
-                        if ((GLOBAL.b_MenteLogFlag) && (buffer[1] == 0))
+                        if (GLOBAL.b_MenteLogFlag)
                         {
                             // The flag is cleared before parsing. The next type-174 frame then
                             // starts a new log instead of appending to this one.
@@ -505,7 +501,7 @@ namespace WX_CT200_Console
                                         break;
                                     case (int)GLOBAL.enMenteLogID.enMenteLogID_SpectDataDump:
 
-                                        t_Log += Properties.Resources.wID_1367 + ','; ;
+                                        t_Log += Properties.Resources.wID_1367 + ',';
                                         t_Log += Log_GetDeviceType(_log[i * 16 + 5]) + ',' + Properties.Resources.wID_1390 + ',';
                                         t_Log += Properties.Resources.wID_1384 + _log[i * 16 + 6].ToString("X2");
                                         t_Log += ' ' + Properties.Resources.wID_1385 + _log[i * 16 + 7].ToString("X2");
@@ -518,7 +514,7 @@ namespace WX_CT200_Console
                                         break;
                                     case (int)GLOBAL.enMenteLogID.enMenteLogID_SpectDataFin:
 
-                                        t_Log += Properties.Resources.wID_1367 + ','; ;
+                                        t_Log += Properties.Resources.wID_1367 + ',';
                                         t_Log += Log_GetDeviceType(_log[i * 16 + 5]) + ',' + Properties.Resources.wID_1353 + ',';
                                         // The ten bytes from 6 to 15 are written as one run of 20
                                         // hex digits with no separators.
@@ -527,7 +523,7 @@ namespace WX_CT200_Console
                                         break;
                                     case (int)GLOBAL.enMenteLogID.enMenteLogID_SpectDataRed:
 
-                                        t_Log += Properties.Resources.wID_1367 + ','; ;
+                                        t_Log += Properties.Resources.wID_1367 + ',';
                                         t_Log += Log_GetDeviceType(_log[i * 16 + 5]) + ',' + Properties.Resources.wID_1354 + ',';
                                         t_Log += _log[i * 16 + 6].ToString("X2") + _log[i * 16 + 7].ToString("X2") + _log[i * 16 + 8].ToString("X2") + _log[i * 16 + 9].ToString("X2") + _log[i * 16 + 10].ToString("X2");
                                         t_Log += _log[i * 16 + 11].ToString("X2") + _log[i * 16 + 12].ToString("X2") + _log[i * 16 + 13].ToString("X2") + _log[i * 16 + 14].ToString("X2") + _log[i * 16 + 15].ToString("X2");

@@ -1,11 +1,8 @@
 using System;
-using System.Drawing.Drawing2D;
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Windows.Forms;
 using WX_CT200_Console.Properties;
-using WX_CT200_Protocol;
 
 namespace WX_CT200_Console
 {

@@ -5,12 +5,9 @@ using System.Windows.Forms;
 using ComProtocol;
 using UsbHidNet;
 using WX_CT200_Protocol;
-using ViewModelCommon;
-using System.Threading;
 
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Drawing;
-
 
 namespace WX_CT200_Console
 {

@@ -1,11 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
-using ViewModelCommon;
-using System.Media;
-using ComProtocol;
-using WX_CT200_Protocol;
 
 namespace WX_CT200_Console
 {
@@ -384,7 +379,7 @@ namespace WX_CT200_Console
                     if (this.IsUsbConnectionMIC)
                     {
                         UsbComm_DeviceConnectedMic();
-                    };
+                    }
                 }
                 else if ((string)comboBoxConnectDeviceKind.SelectedItem == Properties.Resources.WordID_Device_WX_PS200)
                 {

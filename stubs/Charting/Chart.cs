@@ -3,14 +3,9 @@
 // console calls, keeps every value the program sets so it can be read back, and paints a plain
 // picture of it: plot areas from the axis minimum and maximum, columns, step lines, point
 // markers, custom labels and annotations.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Drawing;
-using System.Globalization;
-using System.Linq;
-using System.Windows.Forms;
 
 namespace System.Windows.Forms.DataVisualization.Charting
 {

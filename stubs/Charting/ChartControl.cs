@@ -1,11 +1,8 @@
 // Stand-in for the chart control (see Chart.cs): the control itself and its plain painting.
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Linq;
-using System.Windows.Forms;
 
 namespace System.Windows.Forms.DataVisualization.Charting
 {
