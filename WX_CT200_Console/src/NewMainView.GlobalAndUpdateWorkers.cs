@@ -378,7 +378,7 @@ namespace WX_CT200_Console
         }
         #endregion
 
-        #region BBIC VUP
+        #region PS200 VUP
         /// <summary>
         /// Same update flow for the PS200, for either its BBIC or its DSP selected by iTarget.
         /// </summary>
